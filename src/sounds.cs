@@ -1,0 +1,89 @@
+using UnityEngine;
+
+/// <summary>
+/// A pool of five AudioSources on one object, so up to five clips can overlap.
+/// </summary>
+public class Sounds : MonoBehaviour {
+
+	public AudioClip[] clips;
+	private AudioSource[] source;
+		// Use this for initialization
+		void Start () {
+		source = new AudioSource[5];
+		for (int i = 0; i < 5; i++) {
+			source[i] = gameObject.AddComponent<AudioSource> ();
+			}
+		}
+	
+	public void Play_clip(int slot){
+		int ns = not_playing();
+		source [ns].volume = 1;
+		source [ns].spatialBlend = 0;
+		source [ns].clip = clips [slot];
+		source[ns].minDistance = 50;
+		// Every source shares this object's transform. Moving it for one positional sound also
+		// moves any clip already playing.
+		transform.position = transform.position;
+		source [ns].volume = 1;
+		source [ns].pitch = 1;
+		source[ns].bypassListenerEffects = true;
+		source[ns].bypassEffects= true;
+		source [ns].Play ();
+		}
+
+	public void Play_clip(int slot, Vector3 position){
+		int ns = not_playing();
+		source [ns].volume = 1;
+		// Fully 3D, while the two-argument overload is 2D. The later overloads keep whatever
+		// blend, volume and pitch the reused source had from before.
+		source[ns].spatialBlend = 1;
+		source[ns].minDistance = 50;
+		transform.position = position;
+		source[ns].clip = clips[slot];
+		source [ns].Play ();
+		}
+
+	public void Play_clip(int slot, Vector3 position, float volume){
+			int ns = not_playing();
+			source [ns].clip = clips [slot];
+		source[ns].minDistance = 50;
+		transform.position = position;
+			source [ns].volume = volume;
+			source [ns].Play ();
+	}
+
+	public void Play_clip(int slot, Vector3 position, float volume, float pitch){
+		int ns = not_playing();
+		source [ns].clip = clips [slot];
+		source[ns].minDistance = 50;
+		transform.position = position;
+		source [ns].volume = volume;
+		source [ns].pitch = pitch;
+		source [ns].Play ();
+	}
+
+	/// <summary>
+	/// Returns the first idle source. If all five are busy, it takes the one that has played
+	/// longest, which cuts off the oldest sound.
+	/// </summary>
+	private int not_playing(){
+		int lowt = -1;
+		float indext = 0;
+		for (int i = 0; i < 5; i++) {
+			if (!source [i].isPlaying) {
+				return i;
+				}
+			else{
+				if(source[i].time > indext){
+					lowt = i;
+					indext = source [i].time;
+				}
+					}
+				}
+		if (lowt != -1) {
+					return lowt;
+				}
+		return 0;
+		}
+	
+	}
