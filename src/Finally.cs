@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class Finally : MonoBehaviour {
-    private GameObject finalpanel;
-    public Enemy boss;
+    public GameObject finalpanel;
+    public Boss boss;
     public GameObject effect;
     void Update () {
         if (finalpanel == null)

@@ -18,7 +18,7 @@ public class G : MonoBehaviour {
     public static Canvas_Script c_script;
     public static Sounds sounds;
     public static List<GameObject> map_obj;
-    public static Mobile_Controls mobile;
+    public static MobileControls mobile;
     public static string[] Death_Texts;
     public static string levelname;
     public static Center center;
@@ -79,7 +79,8 @@ public class G : MonoBehaviour {
 
         blood = GameObject.Find("blood_part").GetComponent<blood_particle>();
         sounds = GameObject.Find("Audio_Clips").GetComponent<Sounds>();
-        mobile = this.gameObject.GetComponent<Mobile_Controls>();
+        Death_Texts = Resources.Load<TextAsset>("Death_Texts").text.Split('\n');
+        mobile = this.gameObject.GetComponent<MobileControls>();
 	    DontDestroyOnLoad(this.gameObject);
         ortho_cam = GameObject.Find("Ortho_cam").GetComponent<Camera>();
         ortho_cam.enabled = false;

@@ -202,7 +202,7 @@ public class ITEM : MonoBehaviour {
         }
 	}
 
-	public void EquipHelmet(GameObject ent, button_slot slot) {
+	public void EquipHelmet(GameObject ent, button_slot slot = null) {
 		// Expects the body's first child to contain Chest/Head; if any link is missing, Find
 		// returns null on the way there.
 		Transform head = ent.transform.GetChild(0).Find("Chest").Find("Head"); //find "head" and set this item as the child
@@ -259,7 +259,7 @@ public class ITEM : MonoBehaviour {
 		gameObject.layer = 0;
 	}
 
-	public void EquipArmor(GameObject ent, button_slot slot) {
+	public void EquipArmor(GameObject ent, button_slot slot = null) {
 		Transform chest = ent.transform.GetChild(0).Find("Chest"); //find "chest" and set this item as the child
 		player script = ent.GetComponent<player>();
 		bool playerbool = false;
@@ -308,7 +308,7 @@ public class ITEM : MonoBehaviour {
 		gameObject.layer = 0;
 	}
 
-	public void EquipThisPlayer(button_slot slot)
+	public void EquipThisPlayer(button_slot slot = null)
 	{
 		if(G.pl.gun != null)
 		{

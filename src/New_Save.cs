@@ -93,7 +93,7 @@ public class New_Save : MonoBehaviour
         {
             // The name doubles as a folder under persistentDataPath/Level_Info, so an existing
             // folder means the name is taken.
-            if (Directory.Exists(Application.persistentDataPath + "\\Level_Info\\" + inputtext.text)) // Is name taken
+            if (Directory.Exists(Application.persistentDataPath + "/Level_Info/" + inputtext.text)) // Is name taken
             {
                 already.gameObject.SetActive(true);
             }

@@ -345,6 +345,7 @@ public class bullet : MonoBehaviour {
             velocity = new Vector3(velocity.normalized.x, 0, velocity.normalized.z) * 300f;
             this.transform.position += velocity * Time.deltaTime;
             MagneticMod();
+            IrraticMod();
         }
     }
 

@@ -35,6 +35,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             objects.Clear(); scenes.Clear(); prefabs.Clear(); doomed.Clear(); touching.Clear(); Errors.Clear(); Touches.Clear();
             heldKeys.Clear(); keys.Clear(); lastKeys.Clear();
             heldMouse = new bool[3]; mouse = new bool[3]; lastMouse = new bool[3];

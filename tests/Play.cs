@@ -1,0 +1,59 @@
+// Test helpers: a fresh game as the program starts it (example/'s Setup), and input as a player gives it.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+    /// <summary>Starts the game as a new process would: the game's statics at their first values, the menu scene up.</summary>
+    public static string Fresh()
+    {
+        foreach (Type t in typeof(G).Assembly.GetTypes())
+        {
+            if (t.ContainsGenericParameters) continue;
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+        }
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Example.Setup.Run(dir);
+        Engine.Step(2);
+        return dir;
+    }
+
+    public static GameObject Find(string name)
+    {
+        GameObject g = GameObject.Find(name);
+        Assert.True(g != null, name + " is not in the scene");
+        return g;
+    }
+
+    public static void Click(string name)
+    {
+        Find(name).GetComponent<Button>().onClick.Invoke();
+        Engine.Step(1);
+    }
+
+    public static void Hold(KeyCode key, int frames)
+    {
+        Engine.SetKey(key, true);
+        Engine.Step(frames);
+        Engine.SetKey(key, false);
+        Engine.Step(1);
+    }
+
+    /// <summary>A new game under that name, run until the level's loading bar is done.</summary>
+    public static void NewGame(string name)
+    {
+        Click("New_Game");
+        Find("Name_Input").GetComponent<InputField>().text = name;
+        Engine.Step(1);
+        Click("Done");
+        Engine.Step(70);
+    }
+}
