@@ -18,6 +18,8 @@ namespace Example
     public static class Levels
     {
         public const int Last = 50;
+        /// <summary>The halls of Level0 and Level1 lie this far along z, so a new game arrives by (30, 6.5, 216), where WritePlayer puts it.</summary>
+        const float Z = 156;
 
         public static void Build(int n)
         {
@@ -30,7 +32,7 @@ namespace Example
         }
 
         /// <summary>
-        /// The first-level tutorial. From the arrival spot (38, 60), going +x: the gun on the floor, a wall with
+        /// The first-level tutorial. From the arrival spot (38, Z + 60), going +x: the gun on the floor, a wall with
         /// a door that opens once a gun is held, the armour of the dead guards, the guard to shoot, and a wall
         /// with a door that opens once he is dead. The player cannot be hurt here.
         /// </summary>
@@ -44,18 +46,18 @@ namespace Example
             Label("Text", dialogue, "You wake up in a bunker, fifty floors under the ground. There is a gun on the floor in front of you. Tap it to pick it up.");
             Label("Popup", canvas, "Tap to continue").gameObject.AddComponent<destroyontap>();
 
-            Item("Items/GUNS/Pistol", new Vector3(55, 1, 60));
+            Item("Items/GUNS/Pistol", new Vector3(55, 1, Z + 60));
             Text hint = Label("FirstItem", null, "Tap the gun to pick it up");
             hint.gameObject.AddComponent<FirstItem>();
-            hint.transform.position = new Vector3(55, 12, 60);
+            hint.transform.position = new Vector3(55, 12, Z + 60);
             Gate(Doorway(80), 0, null);
 
             foreach (float z in new[] { 40f, 80f })
-                Thing("DeadGuard", new Vector3(95, 1, z));
-            Item("Items/HELMETS/Cap", new Vector3(95, 1, 40));
-            Item("Items/ARMOR/Vest", new Vector3(95, 1, 80));
+                Thing("DeadGuard", new Vector3(95, 1, Z + z));
+            Item("Items/HELMETS/Cap", new Vector3(95, 1, Z + 40));
+            Item("Items/ARMOR/Vest", new Vector3(95, 1, Z + 80));
 
-            Enemy guard = Soldier("Soldier#1", new Vector3(130, 6.5f, 60), "Items/GUNS/Pistol", false);
+            Enemy guard = Soldier("Soldier#1", new Vector3(130, 6.5f, Z + 60), "Items/GUNS/Pistol", false);
             Text shoot = Label("FirstKill", null, "Hold the mouse button to shoot him");
             FirstKill kill = shoot.gameObject.AddComponent<FirstKill>();
             kill.en = guard;
@@ -64,7 +66,7 @@ namespace Example
             Gate(Doorway(165), 1, guard);
 
             CameraPoints cp = new GameObject("CameraPoints").AddComponent<CameraPoints>();
-            cp.transform.position = new Vector3(38, 0, 60);
+            cp.transform.position = new Vector3(38, 0, Z + 60);
             cp.points = new[] { new Vector3(0, 90, 55), new Vector3(0, 60, 35) };
             cp.rot = new[] { new Vector3(58, 180, 0), new Vector3(60, 180, 0) };
             cp.time = new[] { 1, 1 };
@@ -80,10 +82,10 @@ namespace Example
         static void Level1()
         {
             Hall(1);
-            Item("Items/GUNS/Revolver", new Vector3(175, 1, 40));
-            Item("Items/HELMETS/Helmet", new Vector3(175, 1, 80));
-            Item("Items/ARMOR/Armor", new Vector3(160, 1, 35));
-            Item("Items/PERKS/chain", new Vector3(160, 1, 85));
+            Item("Items/GUNS/Revolver", new Vector3(175, 1, Z + 40));
+            Item("Items/HELMETS/Helmet", new Vector3(175, 1, Z + 80));
+            Item("Items/ARMOR/Armor", new Vector3(160, 1, Z + 35));
+            Item("Items/PERKS/chain", new Vector3(160, 1, Z + 85));
 
             Transform canvas = Ui("TutorialCanvas", null);
             canvas.gameObject.AddComponent<Canvas>();
@@ -101,8 +103,8 @@ namespace Example
             Label("Text", next, "Next");
 
             Gate(Doorway(100), 2, null);
-            Soldier("Guard#1", new Vector3(60, 6.5f, 40), "Items/GUNS/Rifle", true);
-            Soldier("Guard#2", new Vector3(60, 6.5f, 80), "Items/GUNS/Pistol", true);
+            Soldier("Guard#1", new Vector3(60, 6.5f, Z + 40), "Items/GUNS/Rifle", true);
+            Soldier("Guard#2", new Vector3(60, 6.5f, Z + 80), "Items/GUNS/Pistol", true);
         }
 
         /// <summary>
@@ -130,6 +132,9 @@ namespace Example
             room.monster = new[] { Prefabs.Monster };
             room.enemy = Prefabs.Soldier;
             room.DifficultyPercentage = n;
+            // The editor would have baked each level once. Seeding with the level number makes every visit
+            // give the same walls, props and soldiers, so saved enemies and picked-up items line up.
+            Engine.Seed(n);
             room.SortItems();
             room.Make_Room();
 
@@ -245,29 +250,29 @@ namespace Example
         }
 
         /// <summary>
-        /// Level0 and Level1: a hall with floor from x 12 to 200 and z 0 to 120, walled round. End_Stairs sits
+        /// Level0 and Level1: a hall with floor from x 12 to 200 and z Z to Z + 120, walled round. End_Stairs sits
         /// in the west doorway (x 0 to 12) and leads up. From Level1 on, Start_Stairs sits in the east doorway
         /// (x 200 to 212) and leads down.
         /// </summary>
         static void Hall(int n)
         {
-            Box("Floor", new Vector3(106, 0, 60), new Vector3(188, 1.5f, 120), "Map");
+            Box("Floor", new Vector3(106, 0, Z + 60), new Vector3(188, 1.5f, 120), "Map");
             foreach (float z in new[] { -1.5f, 121.5f })
-                Box("Wall", new Vector3(106, 11.28f, z), new Vector3(194, 21, 3), "Map");
+                Box("Wall", new Vector3(106, 11.28f, Z + z), new Vector3(194, 21, 3), "Map");
             foreach (float x in new[] { 10.5f, 201.5f })
                 foreach (float z in new[] { 27f, 93f })
-                    Box("Wall", new Vector3(x, 11.28f, z), new Vector3(3, 21, 54), "Map");
-            Stairs("End_Stairs", new Vector3(6, 0, 60), n + 1);
+                    Box("Wall", new Vector3(x, 11.28f, Z + z), new Vector3(3, 21, 54), "Map");
+            Stairs("End_Stairs", new Vector3(6, 0, Z + 60), n + 1);
             if (n > 0)
-                Stairs("Start_Stairs", new Vector3(206, -5, 60), n - 1);
+                Stairs("Start_Stairs", new Vector3(206, -5, Z + 60), n - 1);
         }
 
         /// <summary>A wall across the hall at x, with a door in its gap (z 54 to 66).</summary>
         static Rigidbody Doorway(float x)
         {
-            Box("Wall", new Vector3(x, 11.28f, 27), new Vector3(3, 21, 54), "Map");
-            Box("Wall", new Vector3(x, 11.28f, 93), new Vector3(3, 21, 54), "Map");
-            return Door("Door", new Vector3(x, 11.28f, 60), new Vector3(3, 21, 12));
+            Box("Wall", new Vector3(x, 11.28f, Z + 27), new Vector3(3, 21, 54), "Map");
+            Box("Wall", new Vector3(x, 11.28f, Z + 93), new Vector3(3, 21, 54), "Map");
+            return Door("Door", new Vector3(x, 11.28f, Z + 60), new Vector3(3, 21, 12));
         }
 
         static void Gate(Rigidbody door, int type, Enemy tokill)

@@ -10,9 +10,6 @@ namespace Example
 {
     public static class Menu
     {
-        static readonly string[] PlayerClips =
-            { "Death", "walk", "stand", "crouch", "fireWithPistol", "standWithPistol", "fireWithRifle", "standWithRifle" };
-
         public static void Build()
         {
             GameObject mini = BuildPlayer();
@@ -58,13 +55,15 @@ namespace Example
         // The player "mini": rig from Rig (§2), inactive until GeneratedRoom (§1.7).
         static GameObject BuildPlayer()
         {
-            GameObject mini = Rig.Humanoid("mini", PlayerClips);
+            GameObject mini = Rig.Humanoid("mini", Rig.PlayerClips);
             mini.tag = "Player";
             mini.transform.position = new Vector3(30, 6.5f, 216);
             player pl = mini.AddComponent<player>();
-            pl.collide = mini.AddComponent<BoxCollider>();
-            ((BoxCollider)pl.collide).size = new Vector3(4, 10, 4);
-            mini.AddComponent<Rigidbody>();
+            BoxCollider box = mini.AddComponent<BoxCollider>();
+            box.size = new Vector3(4, 10, 4);
+            pl.collide = box;
+            // No contact solver in the stand-in holds the player up on the floor, so gravity stays off.
+            mini.AddComponent<Rigidbody>().useGravity = false;
             pl.sights = mini.AddComponent<LineRenderer>();
             pl.gind = Prefabs.Grenade.GetComponent<Grenade_indicator>();
             Transform r = mini.transform.GetChild(0);
@@ -191,13 +190,14 @@ namespace Example
             Btn("Delete_No", confirm.transform, "No", 70, -20, () => confirm.SetActive(false));
             confirm.SetActive(false);
 
-            // The template: child 0 its text; clones are named after the save folders.
+            // The template: child 0 its text; clones are named after the save folders. Its listeners take the
+            // template itself as argument, which Instantiate points at each clone (as the editor's onClick entries).
             Button template = Btn("Save_Button", list.transform, "", 0, 0, null);
-            Btn("Delete", template.transform, "Delete", 150, 0, null);
-            Btn("Reset", template.transform, "Reset", 220, 0, null);
-            SaveEntry entry = template.gameObject.AddComponent<SaveEntry>();
-            entry.list = pop;
-            entry.confirm = confirm;
+            GameObject self = template.gameObject;
+            template.onClick.AddListener(pop.Load_Button_Press, self);
+            Button delete = Btn("Delete", template.transform, "Delete", 150, 0, () => confirm.SetActive(true));
+            delete.onClick.AddListener(pop.Load_Button_Delete, self);
+            Btn("Reset", template.transform, "Reset", 220, 0, null).onClick.AddListener(pop.RESET, self);
             template.gameObject.SetActive(false);
             pop.clone_button = template.gameObject;
 
@@ -367,24 +367,6 @@ namespace Example
         static GameObject Find(Transform parent, string name)
         {
             return parent.Find(name).gameObject;
-        }
-    }
-
-    /// <summary>
-    /// On the load list's template button. Stands in for the editor's onClick entries whose argument is the
-    /// button itself, which Unity points at each clone: Load_Button_Press, Load_Button_Delete (then the
-    /// confirm panel whose Yes calls DeleteFile) and RESET. Runs on each clone when Populate_Load shows it.
-    /// </summary>
-    public class SaveEntry : MonoBehaviour
-    {
-        public Populate_Load list;
-        public GameObject confirm;
-
-        void Awake()
-        {
-            GetComponent<Button>().onClick.AddListener(() => list.Load_Button_Press(gameObject));
-            transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => { list.Load_Button_Delete(gameObject); confirm.SetActive(true); });
-            transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => list.RESET(gameObject));
         }
     }
 }

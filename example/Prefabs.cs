@@ -50,7 +50,7 @@ namespace Example
             en.right_hand = Rig.Hand(Soldier, 2);
             en.l_hip = Soldier.transform.GetChild(0).GetChild(1);
             en.r_hip = Soldier.transform.GetChild(0).GetChild(2);
-            Monster = Body("Monster", Rig.MonsterClips, new Vector3(5, 8, 5));
+            Monster = Body("Monster", Rig.MonsterClips, new Vector3(5, 9, 5));
             Monster mo = Monster.AddComponent<Monster>();
             mo.ani = Monster.GetComponent<Animation>();
             mo.rb = Monster.GetComponent<Rigidbody>();

@@ -62,7 +62,8 @@ namespace Example
                     Engine.Step(1);
                     break;
                 case "click":
-                    Need(FindButton(arg), arg).onClick.Invoke();
+                    Button clicked = Need(FindButton(arg), arg);
+                    Engine.Queue(() => clicked.onClick.Invoke());
                     Engine.Step(1);
                     break;
                 case "type":

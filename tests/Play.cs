@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,7 +19,13 @@ public static class Play
             if (t.ContainsGenericParameters) continue;
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+            if (t.TypeInitializer == null) continue;
+            // Runs the static initializers again (reflection's Invoke of a type initializer does not).
+            DynamicMethod init = new DynamicMethod("init", null, Type.EmptyTypes, t, true);
+            ILGenerator il = init.GetILGenerator();
+            il.Emit(OpCodes.Call, t.TypeInitializer);
+            il.Emit(OpCodes.Ret);
+            init.Invoke(null, null);
         }
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Example.Setup.Run(dir);
@@ -35,7 +42,8 @@ public static class Play
 
     public static void Click(string name)
     {
-        Find(name).GetComponent<Button>().onClick.Invoke();
+        Button b = Find(name).GetComponent<Button>();
+        Engine.Queue(() => b.onClick.Invoke());
         Engine.Step(1);
     }
 

@@ -36,7 +36,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
-            objects.Clear(); scenes.Clear(); prefabs.Clear(); doomed.Clear(); touching.Clear(); Errors.Clear(); Touches.Clear();
+            objects.Clear(); clicks.Clear(); scenes.Clear(); prefabs.Clear(); doomed.Clear(); touching.Clear(); Errors.Clear(); Touches.Clear();
             heldKeys.Clear(); keys.Clear(); lastKeys.Clear();
             heldMouse = new bool[3]; mouse = new bool[3]; lastMouse = new bool[3];
             building = 0; pendingScene = null; activeScene = ""; QuitRequested = false; IsMobile = false; FrameCount = 0;
@@ -78,6 +78,10 @@ namespace UnityEngine
         }
         internal static void AskLoad(string name) { pendingScene = name; }
 
+        static List<Action> clicks = new List<Action>();
+        /// <summary>Runs host input (a UI click) in the next frame's Update, as Unity's event system delivers it.</summary>
+        public static void Queue(Action a) { clicks.Add(a); }
+
         public static void Step(int frames = 1) { for (int i = 0; i < frames && !QuitRequested; i++) Frame(); }
 
         static void Frame()
@@ -89,9 +93,12 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             RunStarts();
             SendAll("Update");
+            foreach (Action a in clicks.ToArray()) { clicks.Remove(a); a(); }
+            RunStarts();
             SendAll("FixedUpdate");
             Physics.Step(Time.deltaTime);
             Collisions();
+            RunStarts();
             SendAll("LateUpdate");
             foreach (Component c in Components<Component>())
             {
