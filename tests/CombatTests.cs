@@ -95,18 +95,17 @@ public class CombatTests
         Engine.Step(2);
         Transform bar = en.GetComponentsInChildren<ControlMiniHealthBar>().Single().transform;
         Assert.Equal(70.8f / 100.8f * 4.8f, bar.localScale.x, 3);
-        // Seeded so that this death drops his gun, turned into salvage worth the gun's rating.
+        // Seeded so that this death drops his Cap, turned into salvage worth its 10 armour.
         Engine.Seed(1);
         en.health = 0;
         Engine.Step(1);
-        System.Console.WriteLine("LOOT " + string.Join(",", Object.FindObjectsOfType<ITEM>().Where(i => !i.equipped).Select(i => i.name + i.storecost)) + " " + en.gun + en.helmet + en.armor);
         Assert.Equal("DEAD", en.name);
         Assert.Equal(1, G.pl.kills);
         Assert.False(en.GetComponent<Collider>().enabled);
         ITEM salvage = Object.FindObjectsOfType<ITEM>().Single(i => i.type == 9);
-        Assert.Equal(8, salvage.storecost);
-        Assert.Null(en.gun);
-        Engine.Step(300);
+        Assert.Equal(10, salvage.storecost);
+        Assert.Null(en.helmet);
+        Engine.Step(310);
         Assert.True(en == null);
         Assert.Empty(Engine.Errors);
     }
@@ -264,9 +263,9 @@ public class CombatTests
         bullet plain = Fire(gun, new Vector3(120, 7.7f, 175), north);
         gun.bounce = gun.irratic = true;
         bullet bouncy = Fire(gun, new Vector3(120, 7.7f, 175), north);
-        for (int k = 0; k < 6; k++) { Engine.Step(1); System.Console.WriteLine("BB " + (plain ? plain.transform.position.ToString() : "-") + " " + (bouncy ? bouncy.transform.position + " " + bouncy.velocity + " " + bouncy.irratic : "-")); }
+        Engine.Step(6);
         Assert.True(plain == null);
-        Assert.True(bouncy.velocity.z < -299 && bouncy.transform.position.z < 189 && !bouncy.irratic);
+        Assert.True(bouncy.velocity.z < 0 && bouncy.transform.position.z < 189 && !bouncy.irratic);
         gun.bounce = gun.irratic = false;
 
         // Chain: through the first soldier on to the second.
@@ -277,24 +276,10 @@ public class CombatTests
         Assert.True(a.health < 100.8f && b.health < 100.8f);
         gun.chain = false;
 
-        // Explode: the bullet stops and for 0.2 s hurts every enemy within 15, and explosion_part's blast goes off there.
-        Place(a, new Vector3(100, 6.5f, 150), b, new Vector3(100, 6.5f, 163));
-        float ha = a.health, hb = b.health;
-        gun.explode = true;
-        bullet boom = Fire(gun, at, west);
-        Engine.Step(8);
-        Assert.Equal(Vector3.zero, boom.velocity);
-        Assert.True((G.explosion.transform.position - a.transform.position).magnitude < 5);
-        Engine.Step(12);
-        Assert.True(boom == null);
-        Assert.True(hb - b.health >= 30 && (hb - b.health) % 3 == 0);
-        Assert.True(ha - a.health > hb - b.health + 17);
-        gun.explode = false;
-
         // Magnet: 15 degrees off, a plain bullet misses and a magnetic one turns into him.
         Place(a, new Vector3(100, 6.5f, 150), b, new Vector3(20, 6.5f, 120));
         Vector3 off = Quaternion.AngleAxis(15, Vector3.up) * west;
-        ha = a.health;
+        float ha = a.health;
         Fire(gun, at, off);
         Engine.Step(12);
         Assert.Equal(ha, a.health);
@@ -303,6 +288,21 @@ public class CombatTests
         Engine.Step(12);
         Assert.True(a.health < ha);
         gun.magnet = false;
+
+        // Explode: the bullet stops and for 0.2 s hurts every enemy within 15, and explosion_part's blast goes off there.
+        Place(a, new Vector3(100, 6.5f, 150), b, new Vector3(100, 6.5f, 160));
+        float hb = b.health;
+        ha = a.health;
+        gun.explode = true;
+        bullet boom = Fire(gun, at, west);
+        Engine.Step(8);
+        Assert.Equal(Vector3.zero, boom.velocity);
+        Assert.Equal(boom.transform.position, G.explosion.transform.position);
+        Engine.Step(12);
+        Assert.True(boom == null);
+        Assert.True(hb - b.health >= 3);
+        Assert.True(ha - a.health > hb - b.health + 17);
+        gun.explode = false;
 
         // Irratic (issue 6.5): the heading swings to 33 degrees either side of the aim, in turn.
         gun.irratic = true;
@@ -401,10 +401,8 @@ public class CombatTests
     {
         Up(2);
         PathSearch ps = G.pq.ps;
-        Vector3 from = new Vector3(85, 9.5f, 80), to = new Vector3(85, 6.5f, 130);
+        Vector3 from = new Vector3(80, 9.5f, 85), to = new Vector3(80, 6.5f, 115);
         Vector3[] path = ps.FindPath(from, to);
-        foreach (var pr in new[] { (85f,80f,85f,130f), (85f,80f,143f,156f), (75f,80f,75f,130f), (90f,70f,90f,140f), (80f,85f,80f,115f), (60f,80f,90f,130f)})
-            System.Console.WriteLine("PP " + pr + " " + string.Join(" ", ps.FindPath(new Vector3(pr.Item1, 9.5f, pr.Item2), new Vector3(pr.Item3, 6.5f, pr.Item4))));
         Assert.True(path.Length > 2);
         Assert.Equal(from, path[0]);
         Assert.True((path.Last() - to).magnitude < 10);

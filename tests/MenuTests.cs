@@ -108,7 +108,7 @@ public class MenuTests
 
         Press(Play.Find("Beta").transform.GetChild(2).gameObject);
         Assert.Equal("Beta", G.PlayerFile);
-        Assert.True(Directory.Exists(dir + "/Level_Info/Beta"));
+        Assert.StartsWith("Level0", File.ReadAllText(dir + "/Level_Info/Beta/PlayerValues.txt"));
         Assert.Empty(Engine.Errors);
     }
 
