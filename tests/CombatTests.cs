@@ -408,7 +408,7 @@ public class CombatTests
         Assert.True((path.Last() - to).magnitude < 10);
         // Where it crosses the wall along z 96 to 99, it is in one of the doorways (x 48 to 66, 108 to 126).
         int i = System.Array.FindIndex(path, p => p.z > 97.5f);
-        float x = Mathf.Lerp(path[i - 1].x, path[i].x, (97.5f - path[i - 1].z) / (path[i].z - path[i - 1].z));
+        float x = path[i - 1].x + (path[i].x - path[i - 1].x) * (97.5f - path[i - 1].z) / (path[i].z - path[i - 1].z);
         Assert.True((x > 50 && x < 64) || (x > 110 && x < 124));
         // Beyond the level's outer wall.
         Assert.Equal(new[] { Vector3.zero }, ps.FindPath(from, new Vector3(85, 6.5f, 250)));

@@ -357,7 +357,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job19_Move_stick_lesson_shows_on_a_new_game_until_the_player_has_moved_50()
+    public void Move_stick_lesson_shows_on_a_new_game_until_the_player_has_moved_50()
     {
         Play.Fresh();
         Engine.IsMobile = true;

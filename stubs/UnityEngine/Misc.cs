@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         internal const float step = 1f / 60;
         public static float deltaTime = step, time, timeScale = 1;
-        public static float fixedDeltaTime { get { return step; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
     }
 
     public enum KeyCode
@@ -25,10 +23,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
-        public Vector2 position, deltaPosition;
+        public Vector2 position;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public static class Input
@@ -67,7 +63,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.Error.WriteLine(message); }
     }
 

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
@@ -39,8 +38,6 @@ namespace UnityEngine
         FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
@@ -49,10 +46,8 @@ namespace UnityEngine
         public RigidbodyConstraints constraints;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void AddForce(Vector3 f) { velocity += f / mass * Time.deltaTime; }
-        public void AddForceAtPosition(Vector3 f, Vector3 p) { AddForce(f); }
-        public void AddForceAtPosition(Vector3 f, Vector3 p, ForceMode mode) { if (mode == ForceMode.Impulse || mode == ForceMode.VelocityChange) velocity += f / (mode == ForceMode.Impulse ? mass : 1); else AddForce(f); }
-        public void MovePosition(Vector3 p) { transform.position = p; }
+        /// <summary>Kept as a plain value: the push goes into the velocity.</summary>
+        public void AddForceAtPosition(Vector3 f, Vector3 p) { velocity += f / mass * Time.deltaTime; }
     }
 
     public struct JointSpring { public float spring, damper, targetPosition; }
@@ -62,8 +57,7 @@ namespace UnityEngine
     {
         public JointSpring spring;
         public JointLimits limits;
-        public bool useSpring, useLimits;
-        public Rigidbody connectedBody;
+        public bool useLimits;
     }
 
     public struct Ray
@@ -79,7 +73,6 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public class Collision
@@ -89,7 +82,6 @@ namespace UnityEngine
         internal Collision(Collider other, Collider self) { collider = other; this.self = self; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
         public Vector3 relativeVelocity
         {
             get

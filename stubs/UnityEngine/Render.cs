@@ -12,11 +12,7 @@ namespace UnityEngine
         public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
         public bool orthographic;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor;
-        public int cullingMask = -1;
         public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         public static Camera main
         {
@@ -36,23 +32,11 @@ namespace UnityEngine
             return new Vector3(Screen.width / 2f + l.x / l.z * f, Screen.height / 2f + l.y / l.z * f, l.z);
         }
 
-        public Ray ScreenPointToRay(Vector3 s)
-        {
-            float f = (Screen.height / 2f) / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            Vector3 d = new Vector3((s.x - Screen.width / 2f) / f, (s.y - Screen.height / 2f) / f, 1);
-            return new Ray(transform.position, transform.rotation * d);
-        }
-
         internal bool Sees(Vector3 p)
         {
             Vector3 s = WorldToScreenPoint(p);
             return s.z > nearClipPlane && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height;
         }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Texture : Object
@@ -66,28 +50,22 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
         public Color GetPixel(int x, int y) { return x < 0 || y < 0 || x >= width || y >= height ? Color.clear : pixels[y * width + x]; }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-        public void Apply() { }
         internal override Object CopyAsset() { Texture2D t = (Texture2D)base.CopyAsset(); t.pixels = (Color[])pixels.Clone(); return t; }
     }
 
-    public class Sprite : Object { public Texture2D texture; }
+    public class Sprite : Object { }
 
     public class Material : Object
     {
         public Color color = Color.white;
         public Texture mainTexture;
         public Vector2 mainTextureScale = Vector2.one;
-        public Shader shader;
-        public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; name = source.name; }
     }
 
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
-        public int[] triangles = new int[0];
         public Bounds bounds
         {
             get
@@ -98,12 +76,10 @@ namespace UnityEngine
                 return new Bounds((min + max) * 0.5f, max - min);
             }
         }
-        public void RecalculateBounds() { }
-        public void RecalculateNormals() { }
         internal override Object CopyAsset()
         {
             Mesh m = (Mesh)base.CopyAsset();
-            m.vertices = (Vector3[])vertices.Clone(); m.uv = (Vector2[])uv.Clone(); m.triangles = (int[])triangles.Clone();
+            m.vertices = (Vector3[])vertices.Clone(); m.uv = (Vector2[])uv.Clone();
             return m;
         }
     }
@@ -133,17 +109,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class LineRenderer : Renderer
-    {
-        public Vector3[] points = new Vector3[2];
-        public float startWidth, endWidth;
-        public bool useWorldSpace = true;
-        public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
-        public void SetPosition(int i, Vector3 p) { points[i] = p; }
-        public Vector3 GetPosition(int i) { return points[i]; }
-        public void SetVertexCount(int n) { positionCount = n; }
-        public void SetWidth(float a, float b) { startWidth = a; endWidth = b; }
-    }
+    public class LineRenderer : Renderer { }
 
     public class TrailRenderer : Renderer
     {
@@ -177,7 +143,6 @@ namespace UnityEngine
         public bool enabled;
         public WrapMode wrapMode;
         public float length { get { return clip.length; } }
-        public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
         public void AddMixingTransform(Transform mix) { }
         public void AddMixingTransform(Transform mix, bool recursive) { }
     }
@@ -186,7 +151,6 @@ namespace UnityEngine
     {
         internal List<AnimationState> states = new List<AnimationState>();
         public WrapMode wrapMode;
-        public bool playAutomatically = true;
         public AnimationClip clip;
 
         public void AddClip(AnimationClip c, string name)
@@ -196,7 +160,6 @@ namespace UnityEngine
         }
         public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
-        public int GetClipCount() { return states.Count; }
         public bool isPlaying { get { return states.Exists(s => s.enabled); } }
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
@@ -243,10 +206,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length = 1;
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
-        }
     }
 
     public class AudioSource : Behaviour
@@ -258,7 +217,6 @@ namespace UnityEngine
         /// <summary>How often Play was called.</summary>
         public int plays;
         public void Play() { plays++; time = 0; isPlaying = clip != null; }
-        public void PlayOneShot(AudioClip c) { plays++; }
         public void Stop() { isPlaying = false; time = 0; }
         internal void Advance(float dt)
         {

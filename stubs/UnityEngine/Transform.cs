@@ -43,7 +43,6 @@ namespace UnityEngine
             Vector3 q = Quaternion.Inverse(lr) * (p - lp);
             return new Vector3(ls.x == 0 ? 0 : q.x / ls.x, ls.y == 0 ? 0 : q.y / ls.y, ls.z == 0 ? 0 : q.z / ls.z);
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         public Transform parent { get { return par; } set { SetParent(value, true); } }
         public Transform root { get { Transform t = this; while (t.par != null) t = t.par; return t; } }
@@ -76,7 +75,6 @@ namespace UnityEngine
             foreach (Transform c in children) if (c.name == n) return c;
             return null;
         }
-        public int GetSiblingIndex() { return par == null ? 0 : par.children.IndexOf(this); }
         public void SetSiblingIndex(int i)
         {
             if (par == null) return;
@@ -84,14 +82,9 @@ namespace UnityEngine
             par.children.Insert(System.Math.Max(0, System.Math.Min(i, par.children.Count)), this);
         }
         public void SetAsLastSibling() { if (par != null) SetSiblingIndex(par.children.Count); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.par) if (t == p) return true; return false; }
 
         public void LookAt(Vector3 target) { Vector3 d = target - position; if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d); }
         public void LookAt(Transform target) { LookAt(target.position); }
-        public void Translate(Vector3 d) { position += rotation * d; }
-        public void Rotate(Vector3 euler) { lr = lr * Quaternion.Euler(euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
         /// <summary>Puts another transform (a RectTransform) in this one's place, keeping the hierarchy.</summary>
         internal void SwapTo(Transform t)
@@ -115,7 +108,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Vector2 offsetMin
         {

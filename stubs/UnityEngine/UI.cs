@@ -18,27 +18,21 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
     }
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public Color normalColor;
     }
 
     public class Selectable : Behaviour
     {
-        public bool interactable = true;
-        public ColorBlock colors = new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.grey, disabledColor = Color.grey, colorMultiplier = 1 };
-        public Graphic targetGraphic;
-        public void Select() { if (EventSystems.EventSystem.current != null) EventSystems.EventSystem.current.SetSelectedGameObject(gameObject); }
+        public ColorBlock colors = new ColorBlock { normalColor = Color.white };
     }
 
     /// <summary>A click's listeners. Each may carry an object argument, which Instantiate points at the copy.</summary>
@@ -47,7 +41,6 @@ namespace UnityEngine.UI
         internal List<KeyValuePair<Delegate, Object>> calls = new List<KeyValuePair<Delegate, Object>>();
         public void AddListener(Action call) { calls.Add(new KeyValuePair<Delegate, Object>(call, null)); }
         public void AddListener(Action<GameObject> call, GameObject argument) { calls.Add(new KeyValuePair<Delegate, Object>(call, argument)); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke()
         {
             foreach (KeyValuePair<Delegate, Object> c in calls.ToArray())
@@ -82,8 +75,6 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public string text = "";
-        public int characterLimit;
-        public Text textComponent;
     }
 }
 
