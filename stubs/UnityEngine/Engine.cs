@@ -88,7 +88,7 @@ namespace UnityEngine
         {
             FrameCount++;
             lastKeys = keys; keys = new HashSet<KeyCode>(heldKeys);
-            lastMouse = mouse; mouse = (bool[])heldMouse.Clone(); mousePos = heldMousePos;
+            lastMouse = mouse; mouse = (bool[])heldMouse.Clone(); mousePos = new Vector3(heldMousePos.x, heldMousePos.y, 0);
             Time.deltaTime = Time.step * Time.timeScale;
             Time.time += Time.deltaTime;
             RunStarts();
