@@ -13,23 +13,23 @@ public class InventoryTests
     {
         Begin(false);
         ITEM pistol = Object.FindObjectsOfType<ITEM>().First(i => i.name == "Pistol" && !i.equipped);
-        Tap(pistol.transform.position);
+        Play.Tap(pistol.transform.position);
         Assert.Same(pistol, G.pl.gun);
         Assert.True(pistol.equipped);
 
         ITEM revolver = Drop("Items/GUNS/Revolver");
-        Tap(revolver.transform.position);
+        Play.Tap(revolver.transform.position);
         Assert.Same(revolver.gameObject, G.center.slots[0].item_obj);
         Assert.Same(pistol, G.pl.gun);
 
         ITEM salvage = Drop("Items/SalvagePick");
         salvage.storecost = 30;
-        Tap(salvage.transform.position);
+        Play.Tap(salvage.transform.position);
         Assert.Equal(380, G.pl.scraps);
         Assert.True(salvage == null);
 
         ITEM grenade = Drop("Items/Grenade_PickUp");
-        Tap(grenade.transform.position);
+        Play.Tap(grenade.transform.position);
         Assert.Equal(1, G.pl.grenadecount);
         Assert.True(grenade == null);
         Assert.Null(G.center.slots[1].item_obj);
@@ -84,7 +84,7 @@ public class InventoryTests
         Assert.Equal(364, G.pl.scraps);
 
         Store store = Object.FindObjectOfType<Store>();
-        Tap(store.transform.position);
+        Play.Tap(store.transform.position);
         Assert.True(G.center.STOREPANEL.activeSelf);
         Assert.True(G.center.MENU.activeSelf);
         Assert.Equal(new[] { "Revolver", "Rifle", "Shotgun", "Helmet", "Armor", "HeavyHelmet", "HeavyArmor" },
@@ -115,7 +115,7 @@ public class InventoryTests
         vest.armor = 2;
         G.pl.transform.position = new Vector3(50, 6.5f, 70);
         Engine.Step(5);
-        Tap(Play.Find("Unlocker").transform.GetChild(1).position);
+        Play.Tap(Play.Find("Unlocker").transform.GetChild(1).position);
         Assert.Equal(15, vest.armor);
         Assert.True(door.locked);
         Engine.Step(70);
@@ -139,7 +139,7 @@ public class InventoryTests
         Engine.Step(1);
         Assert.Null(GameObject.Find("Popup"));
         GameObject icon = pistol.icon;
-        Tap(pistol.transform.position);
+        Play.Tap(pistol.transform.position);
         Engine.Step(1);
         Assert.True(icon == null);
 
@@ -246,7 +246,7 @@ public class InventoryTests
         Up(); Up();
         G.pl.scraps = 100;
         Store store = Object.FindObjectOfType<Store>();
-        Tap(store.transform.position);
+        Play.Tap(store.transform.position);
         Select(store.slots[0].gameObject);
         Play.Click("Equip");
         Engine.Step(1);
@@ -372,21 +372,12 @@ public class InventoryTests
         Engine.Step(70);
     }
 
-    static void Tap(Vector3 at)
-    {
-        Vector3 p = G.cam.WorldToScreenPoint(at);
-        Engine.MousePosition = new Vector3(p.x, p.y, 0);
-        Engine.SetMouseButton(0, true);
-        Engine.Step(1);
-        Engine.SetMouseButton(0, false);
-        Engine.Step(1);
-    }
 
     /// <summary>Taps each item lying within reach of the player.</summary>
     static void TapAll()
     {
         foreach (ITEM it in Object.FindObjectsOfType<ITEM>().Where(i => !i.equipped && (i.transform.position - G.pl.transform.position).magnitude < 30).ToArray())
-            Tap(it.transform.position);
+            Play.Tap(it.transform.position);
         Engine.Step(1);
     }
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -60,11 +59,11 @@ public class MenuTests
         Give("Items/ARMOR/Armor", 2);
         // Worn slots are full, so the floor items go to the bag and count as picked up.
         Vector3 start = G.pl.transform.position, cap = Lying("Cap"), vest = Lying("Vest");
-        Tap(Lying("Pistol"));
+        Play.Tap(Lying("Pistol"));
         Vector3 spot = G.pl.transform.position = new Vector3(cap.x, 6.5f, (cap.z + vest.z) / 2);
         Engine.Step(2);
-        Tap(cap);
-        Tap(vest);
+        Play.Tap(cap);
+        Play.Tap(vest);
         Play.Find("Soldier#1").GetComponent<Enemy>().health = 0;
         Engine.Step(2);
         G.pl.grenadecount = 3;
@@ -74,7 +73,7 @@ public class MenuTests
         List<int> picked = new List<int>(G.pickedUp);
         Assert.Equal(3, picked.Count);
 
-        Restart(dir);
+        Play.Fresh(dir);
         Play.Click("Load_Game");
         Play.Click("Hero");
         Engine.Step(70);
@@ -99,14 +98,14 @@ public class MenuTests
         string dir = Play.Fresh();
         Saves(dir, "Alpha", "Beta");
         Play.Click("Load_Game");
-        Press(Play.Find("Alpha").transform.GetChild(1).gameObject);
+        Play.Press(Play.Find("Alpha").transform.GetChild(1).gameObject);
         Play.Click("Delete_Yes");
         Engine.Step(1);
         Assert.False(Directory.Exists(dir + "/Level_Info/Alpha"));
         Assert.Null(GameObject.Find("Alpha"));
         Assert.False(G.c_script.Load_Panel.transform.Find("Delete_Panel").gameObject.activeSelf);
 
-        Press(Play.Find("Beta").transform.GetChild(2).gameObject);
+        Play.Press(Play.Find("Beta").transform.GetChild(2).gameObject);
         Assert.Equal("Beta", G.PlayerFile);
         Assert.StartsWith("Level0", File.ReadAllText(dir + "/Level_Info/Beta/PlayerValues.txt"));
         Assert.Empty(Engine.Errors);
@@ -332,39 +331,9 @@ public class MenuTests
 
     static void Load(string dir)
     {
-        Restart(dir);
+        Play.Fresh(dir);
         Play.Click("Load_Game");
         Play.Click("Hero");
         Engine.Step(3);
-    }
-
-    /// <summary>The game started again on the same save folder, as a new process would.</summary>
-    static void Restart(string dir)
-    {
-        foreach (Type t in typeof(G).Assembly.GetTypes())
-        {
-            if (t.ContainsGenericParameters) continue;
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
-        }
-        Example.Setup.Run(dir);
-        Engine.Step(2);
-    }
-
-    static void Press(GameObject button)
-    {
-        Button b = button.GetComponent<Button>();
-        Engine.Queue(() => b.onClick.Invoke());
-        Engine.Step(1);
-    }
-
-    static void Tap(Vector3 world)
-    {
-        Engine.MousePosition = G.cam.WorldToScreenPoint(world);
-        Engine.SetMouseButton(0, true);
-        Engine.Step(1);
-        Engine.SetMouseButton(0, false);
-        Engine.Step(1);
     }
 }

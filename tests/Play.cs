@@ -12,7 +12,7 @@ using Xunit;
 public static class Play
 {
     /// <summary>Starts the game as a new process would: the game's statics at their first values, the menu scene up.</summary>
-    public static string Fresh()
+    public static string Fresh(string dir = null)
     {
         foreach (Type t in typeof(G).Assembly.GetTypes())
         {
@@ -27,7 +27,7 @@ public static class Play
             il.Emit(OpCodes.Ret);
             init.Invoke(null, null);
         }
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        dir = dir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Example.Setup.Run(dir);
         Engine.Step(2);
         return dir;
@@ -40,10 +40,22 @@ public static class Play
         return g;
     }
 
-    public static void Click(string name)
+    public static void Click(string name) { Press(Find(name)); }
+
+    public static void Press(GameObject button)
     {
-        Button b = Find(name).GetComponent<Button>();
+        Button b = button.GetComponent<Button>();
         Engine.Queue(() => b.onClick.Invoke());
+        Engine.Step(1);
+    }
+
+    /// <summary>A mouse click at a world point's place on the screen.</summary>
+    public static void Tap(Vector3 world)
+    {
+        Engine.MousePosition = G.cam.WorldToScreenPoint(world);
+        Engine.SetMouseButton(0, true);
+        Engine.Step(1);
+        Engine.SetMouseButton(0, false);
         Engine.Step(1);
     }
 
