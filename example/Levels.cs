@@ -346,14 +346,19 @@ namespace Example
             return it;
         }
 
-        /// <summary>An item from Resources, named like its prefab, because saves reload items by name.</summary>
+        /// <summary>
+        /// An item from Resources lying on the floor, named like its prefab, because saves reload items by name.
+        /// It clears the prefab's equipped flag, as the game's drop code does.
+        /// </summary>
         static ITEM Item(string path, Vector3 at)
         {
             GameObject prefab = (GameObject)Resources.Load(path);
             GameObject g = Object.Instantiate(prefab);
             g.name = prefab.name;
             g.transform.position = at;
-            return g.GetComponent<ITEM>();
+            ITEM it = g.GetComponent<ITEM>();
+            it.equipped = false;
+            return it;
         }
 
         /// <summary>A blank object: an empty mesh and a renderer.</summary>

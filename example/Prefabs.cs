@@ -84,6 +84,8 @@ namespace Example
             ITEM it = g.AddComponent<ITEM>();
             it.type = type;
             it.storecost = cost;
+            // A prefab counts as equipped: the game's code clears the flag on what it lays on the floor.
+            it.equipped = true;
             Engine.RegisterPrefab(folder + name, g);
             return it;
         }

@@ -13,8 +13,10 @@ namespace Example
     {
         public static void Main(string[] args)
         {
-            string savePath = args.Length > 0 ? args[0] : "./saves";
+            // The save folder, and --phone to run as a phone (Application.isMobilePlatform: the touch sticks).
+            string savePath = Array.Find(args, a => !a.StartsWith("--")) ?? "./saves";
             Setup.Run(savePath);
+            Engine.IsMobile = Array.IndexOf(args, "--phone") >= 0;
             Engine.Step(1);
             Console.WriteLine(Status());
             string line;
@@ -86,14 +88,22 @@ namespace Example
                     Engine.SetMouseButton(0, false);
                     Engine.Step(1);
                     break;
+                case "touch":
+                    string[] t = arg.Split(' ');
+                    Vector2 at = ScreenPlace(Need(FindUi(t[0]), t[0]).transform) + new Vector2(float.Parse(t[1]), float.Parse(t[2]));
+                    Finger(at, TouchPhase.Began, 1);
+                    Finger(at, TouchPhase.Moved, int.Parse(t[3]));
+                    Finger(at, TouchPhase.Ended, 1);
+                    Engine.Touches.Clear();
+                    Engine.Step(1);
+                    break;
                 case "select":
-                    Button b = FindButton(arg);
-                    EventSystem.current.SetSelectedGameObject(b != null ? b.gameObject : Need(GameObject.Find(arg), arg));
+                    EventSystem.current.SetSelectedGameObject(Need(FindUi(arg), arg));
                     Engine.Step(1);
                     break;
                 default:
                     Console.WriteLine("! unknown command: " + w[0]
-                        + " (frames N, hold KEY N, press KEY, click NAME, type TEXT, aim NAME, tap NAME, fire N, select NAME, quit)");
+                        + " (frames N, hold KEY N, press KEY, click NAME, type TEXT, aim NAME, tap NAME, fire N, select NAME, touch NAME DX DY N, quit)");
                     break;
             }
         }
@@ -110,14 +120,41 @@ namespace Example
             return found;
         }
 
-        // An active button by name (bag slots and save buttons share names with what they hold).
+        // An active button by name (bag slots and save buttons share names with what they hold), or by
+        // PARENT/NAME (each save button's Delete and Reset).
         static Button FindButton(string name)
         {
+            string[] path = name.Split('/', 2);
             foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
-                if (b.gameObject.name == name)
+                if (path.Length == 1 ? b.gameObject.name == name
+                    : b.gameObject.name == path[1] && b.transform.parent != null && b.transform.parent.name == path[0])
                     return b;
             GameObject go = GameObject.Find(name);
             return go != null ? go.GetComponent<Button>() : null;
+        }
+
+        // A button as FindButton finds it, else any active object by name.
+        static GameObject FindUi(string name)
+        {
+            Button b = FindButton(name);
+            return b != null ? b.gameObject : GameObject.Find(name);
+        }
+
+        // A UI object's place on the screen: its local positions up to the canvas, which is centred on the screen.
+        static Vector2 ScreenPlace(Transform t)
+        {
+            Vector2 p = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            for (; t != null && t.GetComponent<Canvas>() == null; t = t.parent)
+                p += (Vector2)t.localPosition;
+            return p;
+        }
+
+        // One finger on the screen at that place, in that phase, for that many frames.
+        static void Finger(Vector2 at, TouchPhase phase, int frames)
+        {
+            Engine.Touches.Clear();
+            Engine.Touches.Add(new Touch { position = at, phase = phase });
+            Engine.Step(frames);
         }
 
         static string Status()

@@ -8,8 +8,8 @@ namespace Example
     /// The humanoid rig of SCENES.md §2. Child 0 "Body" is the rig root. Its child 0 is "Chest", which holds
     /// "Head", the left arm and the right arm, and its children 1 and 2 are "L_Hip" and "R_Hip". Each arm is a
     /// chain of four bones ending in the hand. Child 1 "Mesh" carries the Renderer whose visibility wakes a
-    /// soldier's AI. An Animation on the root holds the named clips. The caller adds the collider and the
-    /// Rigidbody.
+    /// soldier's AI. An Animation on the root holds the named clips, and a RiflePose the rifle clips' pose.
+    /// The caller adds the collider and the Rigidbody.
     /// </summary>
     public static class Rig
     {
@@ -48,6 +48,9 @@ namespace Example
             Animation ani = root.AddComponent<Animation>();
             foreach (string c in clips)
                 ani.AddClip(new AnimationClip { name = c, length = c.StartsWith("fire") ? 0.5f : 1f }, c);
+            RiflePose pose = root.AddComponent<RiflePose>();
+            pose.ani = ani;
+            pose.arm = chest.GetChild(2);
             return root;
         }
 
@@ -63,6 +66,25 @@ namespace Example
             t.SetParent(parent, false);
             t.localPosition = local;
             return t;
+        }
+    }
+
+    /// <summary>
+    /// The pose of the rifle clips (fireWithRifle, standWithRifle), applied after the clips advance as Unity
+    /// applies a clip's curves: while one plays, the right shoulder is turned so that a rifle in the game's
+    /// grip (yaw 12.3 with its offset, as player.Start and Room_Pic set it) fires along the aim, where a pistol
+    /// held in the hand fires. Otherwise the shoulder keeps the pistol pose, turned 40 degrees.
+    /// </summary>
+    public class RiflePose : MonoBehaviour
+    {
+        public Animation ani;
+        public Transform arm;
+        static readonly Quaternion Pistol = Quaternion.Euler(0, 40, 0);
+        static readonly Quaternion Rifle = Pistol * Quaternion.Inverse(Quaternion.Euler(356.2f, 12.3f, 16.55f));
+
+        void LateUpdate()
+        {
+            arm.localRotation = ani.IsPlaying("fireWithRifle") || ani.IsPlaying("standWithRifle") ? Rifle : Pistol;
         }
     }
 }

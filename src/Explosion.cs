@@ -43,6 +43,8 @@ public class Explosion : MonoBehaviour {
 	}
 
 	void OnCollisionEnter(Collision coll) {
+		// The reductions below belong to this one hit.
+		int damage = this.damage;
 		// if an enemy is hit
 		if(coll.collider.tag == "enemy" && !(madeby == coll.collider)) {
 

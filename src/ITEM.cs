@@ -119,16 +119,18 @@ public class ITEM : MonoBehaviour {
 		                if(Mathf.Abs(((Vector2)(Input.mousePosition - (Vector3)G.cam.WorldToScreenPoint(transform.position))).magnitude) < 35 || m_to) 
 						{
 							// Equip_store decides whether the item was taken; only then is it
-							// marked equipped and its UI removed.
-							if(G.center.Equip_store(gameObject, type)) 
+							// marked equipped and its UI removed. Gear worn at once is taken too, but
+							// has moved onto the body, so its number is taken first.
+							int number = CurrentSceneState.ItemNumber(transform.position);
+							bool stored = G.center.Equip_store(gameObject, type);
+							//adding items 
+							if((stored || equipped) && CurrentSceneState.IsCurrentItem(number)) 
 							{
-								//adding items 
-								if(CurrentSceneState.IsCurrentItem(CurrentSceneState.ItemNumber(transform.position))) 
-								{
-									print((CurrentSceneState.ItemNumber(gameObject.transform.position))+" ADDED");
-									G.pickedUp.Add(CurrentSceneState.ItemNumber(gameObject.transform.position));
-								}
-
+								print(number+" ADDED");
+								G.pickedUp.Add(number);
+							}
+							if(stored) 
+							{
 								equipped = true;
 								Destroy(icon);
 								icon = null;
@@ -342,7 +344,7 @@ public class ITEM : MonoBehaviour {
 		if(!pistol_rifle)
 		{
 			transform.localPosition = new Vector3(-0.77f, 0.27f, -0.15f);
-			transform.localEulerAngles = new Vector3(356.2f, 1.3f, 16.55f);
+			transform.localEulerAngles = new Vector3(356.2f, 12.3f, 16.55f);
 		}
 	}
 

@@ -67,6 +67,7 @@ public class Populate_Load : MonoBehaviour {
 	public void RESET(GameObject button) {
 
 		G.PlayerFile = button.name;
+		File_Controller.DeleteDirectory(button.name);
 		File_Controller.Make_New_Game_File();
 	}
 

@@ -196,8 +196,8 @@ public class player : MonoBehaviour
             ani.Play("Death");
             ani["Death"].layer = 1; ani.Play("Death");
             // Health keeps falling at 60 per second after death and drives the death sequence. The
-            // panel text is set at exactly -199, and the panel is shown once health drops below
-            // -200.
+            // panel text is set once as health passes -199, and the panel is shown once health drops
+            // below -200.
             health -= (Time.deltaTime * 60);
             if (!dead)
             {
@@ -206,9 +206,8 @@ public class player : MonoBehaviour
             dead = true;
             GetComponent<Collider>().enabled = false;
 
-            // An exact float comparison. With per-frame decrements, health rarely equals -199
-            // exactly, so this text may not be set.
-            if (health == -199)
+            // Set on the frame that takes health past -199.
+            if (health <= -199 && health + Time.deltaTime * 60 > -199)
             {
                 Text deadt = G.c_script.Dead_Panel.transform.GetChild(0).GetComponent<Text>();
                 deadt.text = G.Death_Texts[(int)(UnityEngine.Random.value * G.Death_Texts.Length)];

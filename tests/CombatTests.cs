@@ -196,7 +196,8 @@ public class CombatTests
         Assert.Equal(200 - 33, G.pl.health);
         Assert.Equal(19, helmet.armor);
         G.pl.transform.position = new Vector3(100, 6.5f, 150);
-        G.pl.health = 0;
+        // Off the whole numbers, as a hit leaves it: the death text is still set once on the way down.
+        G.pl.health = -0.45f;
         Engine.Step(1);
         Assert.True(G.pl.dead);
         Assert.Equal(1, G.pl.deaths);
@@ -370,6 +371,11 @@ public class CombatTests
         Assert.Equal(17, h - en.health, 3);
         Assert.Equal(helmet - 10, en.helmet.armor);
         Assert.Equal(armor - 6, en.armor.armor);
+        // The soldier's reductions were that hit's alone: the next blast is whole again.
+        mo.health = 100;
+        G.explosion.transform.position = mo.transform.position;
+        Engine.Step(1);
+        Assert.Equal(50, mo.health);
         // A grenade's blast ignores armour: two thirds of health plus 210, the boss only health / 2.3 plus 210.
         helmet = en.helmet.armor;
         float he = en.health, hm = mo.health, hb = boss.health;

@@ -13,9 +13,12 @@ public class InventoryTests
     {
         Begin(false);
         ITEM pistol = Object.FindObjectsOfType<ITEM>().First(i => i.name == "Pistol" && !i.equipped);
+        int number = CurrentSceneState.ItemNumber(pistol.transform.position);
         Play.Tap(pistol.transform.position);
         Assert.Same(pistol, G.pl.gun);
         Assert.True(pistol.equipped);
+        // Worn at once, it counts as picked up, so it does not lie there again on a return or a load.
+        Assert.Contains(number, G.pickedUp);
 
         ITEM revolver = Drop("Items/GUNS/Revolver");
         Play.Tap(revolver.transform.position);
@@ -410,6 +413,7 @@ public class InventoryTests
     static ITEM Drop(string path)
     {
         ITEM it = New(path).GetComponent<ITEM>();
+        it.equipped = false;
         it.transform.position = G.pl.transform.position + new Vector3(8, -5.5f, 0);
         Engine.Step(1);
         return it;

@@ -105,9 +105,12 @@ public class MenuTests
         Assert.Null(GameObject.Find("Alpha"));
         Assert.False(G.c_script.Load_Panel.transform.Find("Delete_Panel").gameObject.activeSelf);
 
+        File.WriteAllText(dir + "/Level_Info/Beta/Level3_map.txt", "1");
         Play.Press(Play.Find("Beta").transform.GetChild(2).gameObject);
         Assert.Equal("Beta", G.PlayerFile);
         Assert.StartsWith("Level0", File.ReadAllText(dir + "/Level_Info/Beta/PlayerValues.txt"));
+        // The slot holds only what INFO holds: the old minimap is gone.
+        Assert.False(File.Exists(dir + "/Level_Info/Beta/Level3_map.txt"));
         Assert.Empty(Engine.Errors);
     }
 

@@ -98,6 +98,7 @@ namespace UnityEngine
             SendAll("FixedUpdate");
             Physics.Step(Time.deltaTime);
             Collisions();
+            Physics.Separate();
             RunStarts();
             SendAll("LateUpdate");
             foreach (Component c in Components<Component>())

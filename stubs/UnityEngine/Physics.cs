@@ -1,4 +1,5 @@
-// A stand-in for the Unity engine: plain physics. Colliders are axis-aligned boxes; no solver pushes back.
+// A stand-in for the Unity engine: plain physics. Colliders are axis-aligned boxes; the only contact kept pushes
+// moving bodies apart and out of walls.
 using System;
 using System.Collections.Generic;
 
@@ -129,6 +130,49 @@ namespace UnityEngine
                 if ((r.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
                 r.transform.position += v * dt;
             }
+        }
+
+        /// <summary>
+        /// The one contact kept: overlapping moving bodies (non-kinematic) are pushed apart sideways along their
+        /// smaller overlap, half each, and a moving body is pushed out of a static collider tagged "Map" (walls).
+        /// </summary>
+        internal static void Separate()
+        {
+            List<Collider> moving = new List<Collider>(), walls = new List<Collider>();
+            foreach (Collider c in Engine.Components<Collider>())
+            {
+                Rigidbody r = c.attachedRigidbody;
+                if (c.enabled && (r == null ? c.tag == "Map" : !r.isKinematic)) (r == null ? walls : moving).Add(c);
+            }
+            List<Bounds> wallBounds = walls.ConvertAll(w => w.bounds);
+            for (int i = 0; i < moving.Count; i++)
+            {
+                Collider a = moving[i];
+                for (int j = i + 1; j < moving.Count; j++)
+                {
+                    Collider b = moving[j];
+                    if (a.gameObject == b.gameObject || Ignored(a, b)) continue;
+                    Vector3 push = Push(a.bounds, b.bounds) * 0.5f;
+                    a.transform.position += push;
+                    b.transform.position -= push;
+                }
+                Bounds ba = a.bounds;
+                for (int j = 0; j < walls.Count; j++)
+                {
+                    Vector3 push = Push(ba, wallBounds[j]);
+                    if (push == Vector3.zero || Ignored(a, walls[j])) continue;
+                    a.transform.position += push;
+                    ba = a.bounds;
+                }
+            }
+        }
+
+        /// <summary>How far a must move sideways, along the smaller overlap, to leave b; zero where they do not overlap.</summary>
+        static Vector3 Push(Bounds a, Bounds b)
+        {
+            if (!Overlap(a, b)) return Vector3.zero;
+            float dx = Math.Min(a.max.x - b.min.x, b.max.x - a.min.x), dz = Math.Min(a.max.z - b.min.z, b.max.z - a.min.z);
+            return dx < dz ? new Vector3(a.center.x < b.center.x ? -dx : dx, 0, 0) : new Vector3(0, 0, a.center.z < b.center.z ? -dz : dz);
         }
 
         // Slab test of a ray against a box; a ray whose origin lies inside the box does not hit it.
