@@ -43,6 +43,37 @@ public class CombatTests
     }
 
     [Fact]
+    public void Rifles_fire_along_the_aim_in_the_grip_a_pick_up_gives_and_in_a_soldier_s_hands()
+    {
+        Up(2);
+        Enemy en = Only(1)[0];
+        Give("Items/GUNS/HeavyRifle");
+        en.transform.position = G.pl.transform.position + new Vector3(0, 0, 30);
+        Engine.MousePosition = new Vector3(Screen.width / 2, Screen.height / 2 - 100, 0);
+        Engine.SetMouseButton(0, true);
+        bullet shot = null;
+        for (int f = 0; f < 60 && shot == null; f++)
+        {
+            Engine.Step(1);
+            shot = Object.FindObjectsOfType<bullet>().FirstOrDefault(b => b.madeby == G.pl.collide);
+        }
+        Assert.True(Vector3.Angle(shot.direction, Vector3.forward) < 1, "fired along " + shot.direction);
+        // A soldier's rifle, once his rifle clip plays, points where a pistol in that hand would.
+        Enemy guard = Object.Instantiate(Example.Prefabs.Soldier).GetComponent<Enemy>();
+        guard.gun = Object.Instantiate(G.pl.gun, guard.right_hand);
+        guard.gun.transform.localPosition = new Vector3(-0.77f, -0.7f, -0.15f);
+        guard.gun.transform.localEulerAngles = new Vector3(356.2f, 12.3f, 16.55f);
+        guard.ani.Play("fireWithRifle");
+        Engine.Step(1);
+        Vector3 rifle = -guard.gun.transform.right;
+        guard.ani.Play("fireWithPistol");
+        Engine.Step(1);
+        Vector3 pistol = -guard.right_hand.right;
+        Assert.True(Vector3.Angle(new Vector3(rifle.x, 0, rifle.z), new Vector3(pistol.x, 0, pistol.z)) < 1);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void Job12_Grenades_Space_throws_one_that_blinks_explodes_and_kills_and_the_counter_drops()
     {
         Up(2);

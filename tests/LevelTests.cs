@@ -138,7 +138,36 @@ public class LevelTests
         Assert.True(low.Max() < high.Min(gunRate));
         Assert.True(lowArmor < high.Where(e => e.armor != null).Min(e => e.armor.max_armor));
         Assert.All(high, e => Assert.Same(e.right_hand, e.gun.transform.parent));
+        // A living soldier's gun is no item to pick up.
+        Assert.All(high, e => Assert.True(e.gun.equipped));
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Contact_a_wall_stops_a_moving_body_and_two_moving_bodies_are_pushed_apart_along_their_smaller_overlap()
+    {
+        Engine.Reset();
+        GameObject wall = new GameObject("Wall");
+        wall.tag = "Map";
+        wall.transform.position = new Vector3(10, 0, 0);
+        wall.AddComponent<BoxCollider>().size = new Vector3(2, 10, 10);
+        Rigidbody runner = Body(new Vector3(0, 0, 0)), a = Body(new Vector3(0, 0, 20)), b = Body(new Vector3(1, 0, 20.5f));
+        runner.velocity = new Vector3(30, 0, 0);
+        Engine.Step(60);
+        // Its box (4 wide) ends at the wall's face, x 9; the pair, 3 apart in x and 3.5 in z, part along x, half each.
+        Assert.Equal(new Vector3(7, 0, 0), runner.position);
+        Assert.Equal(new Vector3(-1.5f, 0, 20), a.position);
+        Assert.Equal(new Vector3(2.5f, 0, 20.5f), b.position);
+    }
+
+    static Rigidbody Body(Vector3 at)
+    {
+        GameObject g = new GameObject("Body");
+        g.transform.position = at;
+        g.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+        Rigidbody rb = g.AddComponent<Rigidbody>();
+        rb.useGravity = false;
+        return rb;
     }
 
     [Fact]
