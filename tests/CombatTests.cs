@@ -12,13 +12,7 @@ public class CombatTests
     [Fact]
     public void Job11_Shooting_fires_at_the_gun_rate_and_a_bullet_hurts_a_soldier_through_his_armour()
     {
-        Up(2);
-        Enemy en = Only(1)[0];
-        Give("Items/GUNS/Pistol");
-        en.transform.position = G.pl.transform.position + new Vector3(0, 0, 30);
-        // Below the screen centre is +z, where he stands.
-        Engine.MousePosition = new Vector3(Screen.width / 2, Screen.height / 2 - 100, 0);
-        Engine.SetMouseButton(0, true);
+        Enemy en = Aimed("Items/GUNS/Pistol");
         List<int> shots = new List<int>();
         HashSet<bullet> seen = new HashSet<bullet>();
         float hit = 0;
@@ -45,12 +39,7 @@ public class CombatTests
     [Fact]
     public void Rifles_fire_along_the_aim_in_the_grip_a_pick_up_gives_and_in_a_soldier_s_hands()
     {
-        Up(2);
-        Enemy en = Only(1)[0];
-        Give("Items/GUNS/HeavyRifle");
-        en.transform.position = G.pl.transform.position + new Vector3(0, 0, 30);
-        Engine.MousePosition = new Vector3(Screen.width / 2, Screen.height / 2 - 100, 0);
-        Engine.SetMouseButton(0, true);
+        Aimed("Items/GUNS/HeavyRifle");
         bullet shot = null;
         for (int f = 0; f < 60 && shot == null; f++)
         {
@@ -475,6 +464,19 @@ public class CombatTests
         foreach (Monster m in Object.FindObjectsOfType<Monster>()) Object.Destroy(m.gameObject);
         Engine.Step(1);
         return all.Take(count).ToArray();
+    }
+
+    /// <summary>On Level2 with one soldier 30 units +z of the player, the gun worn and the mouse held on him.</summary>
+    static Enemy Aimed(string gun)
+    {
+        Up(2);
+        Enemy en = Only(1)[0];
+        Give(gun);
+        en.transform.position = G.pl.transform.position + new Vector3(0, 0, 30);
+        // Below the screen centre is +z, where he stands.
+        Engine.MousePosition = new Vector3(Screen.width / 2, Screen.height / 2 - 100, 0);
+        Engine.SetMouseButton(0, true);
+        return en;
     }
 
     static void Give(string path)
