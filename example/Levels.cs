@@ -252,7 +252,7 @@ namespace Example
         /// <summary>
         /// Level0 and Level1: a hall with floor from x 12 to 200 and z Z to Z + 120, walled round. End_Stairs sits
         /// in the west doorway (x 0 to 12) and leads up. From Level1 on, Start_Stairs sits in the east doorway
-        /// (x 200 to 212) and leads down.
+        /// (x 200 to 212) and leads down; Level0's east doorway is walled.
         /// </summary>
         static void Hall(int n)
         {
@@ -265,6 +265,8 @@ namespace Example
             Stairs("End_Stairs", new Vector3(6, 0, Z + 60), n + 1);
             if (n > 0)
                 Stairs("Start_Stairs", new Vector3(206, -5, Z + 60), n - 1);
+            else
+                Box("Wall", new Vector3(201.5f, 11.28f, Z + 60), new Vector3(3, 21, 12), "Map");
         }
 
         /// <summary>A wall across the hall at x, with a door in its gap (z 54 to 66).</summary>

@@ -22,7 +22,7 @@ public class FirstDoors : MonoBehaviour {
 
 
 		if (type == 1) {
-			if (tokill.health > 0)
+			if (tokill && tokill.health > 0)
 				rb.constraints = RigidbodyConstraints.FreezeRotationY;
 			else
 				rb.constraints = RigidbodyConstraints.None;

@@ -65,11 +65,14 @@ public class CombatTests
     [Fact]
     public void Job12_Grenades_Space_throws_one_that_blinks_explodes_and_kills_and_the_counter_drops()
     {
-        Up(2);
-        Enemy en = Only(1)[0];
+        // On Level0 as the player plays it: pick up the gun, walk on towards the guard (facing him), throw.
+        Play.Fresh();
+        Play.NewGame("Tester");
+        Enemy en = Play.Find("Soldier#1").GetComponent<Enemy>();
+        Play.Hold(KeyCode.A, 15);
+        Play.Tap(Play.Find("Pistol").transform.position);
+        Play.Hold(KeyCode.A, 24);
         G.pl.grenadecount = 2;
-        G.pl.transform.eulerAngles = new Vector3(0, 270, 0);
-        en.transform.position = G.pl.transform.position + G.pl.transform.forward * 59;
         Engine.Step(1);
         Text count = Play.Find("Grenade").GetComponentInChildren<Text>();
         Assert.Equal("2", count.text);
@@ -85,7 +88,9 @@ public class CombatTests
         Assert.Equal(3, blinks.Count);
         Engine.Step(1);
         Assert.NotNull(Object.FindObjectOfType<GrenadeDamage>());
-        Assert.Equal(100.8f - (100.8f / 1.5f + 210), en.health, 3);
+        Assert.Equal(100 - (100 / 1.5f + 210), en.health, 3);
+        Engine.Step(1);
+        Assert.Equal(1, G.pl.kills);
         Assert.Equal(1, G.pl.grenadecount);
         Assert.Empty(Engine.Errors);
     }

@@ -144,20 +144,36 @@ public class LevelTests
     }
 
     [Fact]
-    public void Contact_a_wall_stops_a_moving_body_and_two_moving_bodies_are_pushed_apart_along_their_smaller_overlap()
+    public void Contact_a_wall_or_a_locked_door_stops_a_moving_body_and_two_moving_bodies_are_pushed_apart_along_their_smaller_overlap()
     {
         Engine.Reset();
-        GameObject wall = new GameObject("Wall");
-        wall.tag = "Map";
-        wall.transform.position = new Vector3(10, 0, 0);
-        wall.AddComponent<BoxCollider>().size = new Vector3(2, 10, 10);
+        // Every body sinks 0.25 into this floor, less than it overlaps it sideways, so the floor pushes none.
+        Block("Map", new Vector3(0, -2.5f, 30), new Vector3(100, 1.5f, 100));
+        Block("Map", new Vector3(10, 0, 0), new Vector3(2, 10, 10));
+        Block("door", new Vector3(10, 0, 40), new Vector3(2, 10, 10)).AddComponent<Rigidbody>().isKinematic = true;
+        Rigidbody locked = Block("door", new Vector3(10, 0, 60), new Vector3(2, 10, 10)).AddComponent<Rigidbody>();
+        locked.isKinematic = true;
+        locked.constraints = RigidbodyConstraints.FreezeRotationY;
         Rigidbody runner = Body(new Vector3(0, 0, 0)), a = Body(new Vector3(0, 0, 20)), b = Body(new Vector3(1, 0, 20.5f));
-        runner.velocity = new Vector3(30, 0, 0);
+        Rigidbody through = Body(new Vector3(0, 0, 40)), held = Body(new Vector3(0, 0, 60));
+        runner.velocity = through.velocity = held.velocity = new Vector3(30, 0, 0);
         Engine.Step(60);
         // Its box (4 wide) ends at the wall's face, x 9; the pair, 3 apart in x and 3.5 in z, part along x, half each.
         Assert.Equal(new Vector3(7, 0, 0), runner.position);
         Assert.Equal(new Vector3(-1.5f, 0, 20), a.position);
         Assert.Equal(new Vector3(2.5f, 0, 20.5f), b.position);
+        // A door with no constraints would swing open; a locked one holds like the wall.
+        Assert.True(through.position.x > 20);
+        Assert.Equal(new Vector3(7, 0, 60), held.position);
+    }
+
+    static GameObject Block(string tag, Vector3 at, Vector3 size)
+    {
+        GameObject g = new GameObject("Block");
+        g.tag = tag;
+        g.transform.position = at;
+        g.AddComponent<BoxCollider>().size = size;
+        return g;
     }
 
     static Rigidbody Body(Vector3 at)

@@ -85,6 +85,10 @@ public class MenuTests
         Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<ITEM>(), i => !i.equipped);
         Assert.Null(GameObject.Find("Soldier#1"));
         Assert.Equal(new Vector2((int)spot.x, (int)spot.z), new Vector2(G.pl.transform.position.x, G.pl.transform.position.z));
+        // The guard is gone, so his door (x 165) is open: the player walks back west through it.
+        G.pl.transform.position = new Vector3(185, 6.5f, 216);
+        Play.Hold(KeyCode.D, 40);
+        Assert.True(G.pl.transform.position.x < 160);
         // The overlay read back on entry still holds the start spot, far from where the player now is.
         Play.Click("Options");
         Play.Click("Save");

@@ -134,7 +134,8 @@ namespace UnityEngine
 
         /// <summary>
         /// The one contact kept: overlapping moving bodies (non-kinematic) are pushed apart sideways along their
-        /// smaller overlap, half each, and a moving body is pushed out of a static collider tagged "Map" (walls).
+        /// smaller overlap, half each, and a moving body is pushed out of a wall: a static collider tagged "Map", a
+        /// door with no body (the sliding door) or a locked door (kinematic, constraints set; an unlocked one swings).
         /// </summary>
         internal static void Separate()
         {
@@ -142,7 +143,9 @@ namespace UnityEngine
             foreach (Collider c in Engine.Components<Collider>())
             {
                 Rigidbody r = c.attachedRigidbody;
-                if (c.enabled && (r == null ? c.tag == "Map" : !r.isKinematic)) (r == null ? walls : moving).Add(c);
+                if (!c.enabled) continue;
+                if (r != null && !r.isKinematic) moving.Add(c);
+                else if (c.tag == "door" ? r == null || r.constraints != RigidbodyConstraints.None : r == null && c.tag == "Map") walls.Add(c);
             }
             List<Bounds> wallBounds = walls.ConvertAll(w => w.bounds);
             for (int i = 0; i < moving.Count; i++)
@@ -167,11 +170,15 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>How far a must move sideways, along the smaller overlap, to leave b; zero where they do not overlap.</summary>
+        /// <summary>
+        /// How far a must move sideways, along the smaller overlap, to leave b; zero where they do not overlap, or
+        /// overlap less in height than sideways (a body on or sinking into a floor).
+        /// </summary>
         static Vector3 Push(Bounds a, Bounds b)
         {
             if (!Overlap(a, b)) return Vector3.zero;
             float dx = Math.Min(a.max.x - b.min.x, b.max.x - a.min.x), dz = Math.Min(a.max.z - b.min.z, b.max.z - a.min.z);
+            if (Math.Min(a.max.y, b.max.y) - Math.Max(a.min.y, b.min.y) < Math.Min(dx, dz)) return Vector3.zero;
             return dx < dz ? new Vector3(a.center.x < b.center.x ? -dx : dx, 0, 0) : new Vector3(0, 0, a.center.z < b.center.z ? -dz : dz);
         }
 
