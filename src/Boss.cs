@@ -47,6 +47,7 @@ public class Boss : MonoBehaviour {
 	float waitafterfiring = 0.0f;
 	bool look_once = false;
 	float Firing_Angle = 0.0f;
+	bool teleported;
 
 	ITEM droppedItem;
 
@@ -90,8 +91,8 @@ public class Boss : MonoBehaviour {
 		}
 		if(ani.IsPlaying("attack")){ //spin attack
 			// Teleports once the animation passes about half its length; it keeps trying each
-			// frame until the animation ends.
-			if(ani["attack"].time >= ani["attack"].length/1.9f){
+			// frame until one spot is found, then stays until the next spin.
+			if(ani["attack"].time >= ani["attack"].length/1.9f && !teleported){
 				// Up to 15 random spots; the first where the ground is below height 6 is taken.
 				for(int i = 0; i < 15; i++){
 					int x;
@@ -104,6 +105,7 @@ public class Boss : MonoBehaviour {
 						if(Physics.Raycast(new Vector3(x,50f,z), -Vector3.up, out rch)){
 							if(rch.point.y < 6f){
 								transform.position = new Vector3 (x, 6f, z);
+								teleported = true;
 								break;
 							}
 						}
@@ -115,6 +117,7 @@ public class Boss : MonoBehaviour {
 						if(Physics.Raycast(new Vector3(x,50f,z), -Vector3.up, out rch)){
 							if(rch.point.y < 6f){
 								transform.position = new Vector3 (x, 6f, z);
+								teleported = true;
 								break;
 							}
 						}
@@ -128,6 +131,7 @@ public class Boss : MonoBehaviour {
 			}
 		} else{
 			teli.SetActive(false);
+			teleported = false;
 		}
 	} // end of Boss Movement
 

@@ -41,6 +41,9 @@ public class CameraPoints : MonoBehaviour {
 			// The canvas stays hidden only during a new-game intro; OnDestroy always shows it
 			// again.
 			G.c_script.gameObject.SetActive (false);
+		} else{
+			// No intro outside a new game: the camera is left where it is.
+			Destroy (this.gameObject);
 		}
 	}
 

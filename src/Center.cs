@@ -111,20 +111,20 @@ public class Center : MonoBehaviour {
 			}
 			if (GunID != -13) {
 				Gunpanel.transform.localScale=Vector3.one*8; 
-				Bounds mb= Gunpanel.GetComponent<MeshFilter> ().mesh.bounds; 
+				Bounds mb= Gunpanel.GetComponent<MeshFilter> ().sharedMesh.bounds; 
 				Gunpanel.transform.localPosition = new Vector3(-mb.min.x,0,-7.5f);
 				Gunpanel.transform.localRotation = Quaternion.identity;
 			}
 			if (ArmorID != -13) {
 				Armorpanel.transform.localScale = Vector3.one * 8; 
-				Bounds mb= Armorpanel.GetComponent<MeshFilter> ().mesh.bounds; 
+				Bounds mb= Armorpanel.GetComponent<MeshFilter> ().sharedMesh.bounds; 
 				Armorpanel.transform.localPosition = new Vector3(-mb.min.x,0,-7.5f);
 				Armorpanel.transform.localRotation = Quaternion.identity;
 				Armorpanel.transform.localRotation *= Quaternion.AngleAxis (180f, Vector3.up);
 			}
 			if (HelmetID != -13) {
 				Helmetpanel.transform.localScale=Vector3.one*8; 
-				Bounds mb= Helmetpanel.GetComponent<MeshFilter> ().mesh.bounds; 
+				Bounds mb= Helmetpanel.GetComponent<MeshFilter> ().sharedMesh.bounds; 
 				Helmetpanel.transform.localPosition = new Vector3(-mb.min.x,-25f,-13f);
 				Helmetpanel.transform.localRotation = Quaternion.identity;
 				Helmetpanel.transform.localEulerAngles=new Vector3(0,180,0);
@@ -290,12 +290,13 @@ public class Center : MonoBehaviour {
 
 	/// <summary>
 	/// The rate argument is overwritten: repair runs at 100 points a second, so at 60 fps each
-	/// piece gains about 1.66, which RepairButton cuts to 1.
+	/// piece gains about 1.66, which RepairButton cuts to 1; while time runs, a step is never
+	/// below 1. A missing piece counts as done.
 	/// </summary>
 	public void RepairArmors(float rate){
 		//repair Player 
-		rate = Time.deltaTime * 100; 
-		bool is_done=false; 
+		rate = Time.deltaTime > 0f ? Mathf.Max(1f, Time.deltaTime * 100) : 0f; 
+		bool is_done=G.pl.armor == null; 
 		float account_for = 0; 
 		if (G.pl.armor != null) {
 			if (G.pl.armor.max_armor - G.pl.armor.armor < rate) {
@@ -322,6 +323,8 @@ public class Center : MonoBehaviour {
 			} else {
 				account_for += rate; 
 			}
+		} else if (is_done) {
+			REPAIRING = false; 
 		}
 		if (G.pl.scraps >= account_for) {
 			G.highlighted_button = G.pl.helmet;

@@ -55,14 +55,14 @@ public class CurrentSceneState : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The ID sums the rounded centi-unit coordinates, so different positions can share an ID:
-	/// (1,2,0) and (2,1,0) both give 300.
+	/// The ID weighs the rounded centi-unit coordinates by place, so (1,2,0) and (2,1,0) give
+	/// different IDs.
 	/// </summary>
 	public static int ItemNumber(Vector3 pos) {
 
 		int i = Mathf.RoundToInt(pos.x * 100);
-		i += Mathf.RoundToInt(pos.y * 100);
-		i += Mathf.RoundToInt(pos.z * 100);
+		i = i * 100003 + Mathf.RoundToInt(pos.y * 100);
+		i = i * 100003 + Mathf.RoundToInt(pos.z * 100);
 
 		return (i);
 	}
@@ -109,7 +109,7 @@ public class CurrentSceneState : MonoBehaviour {
 
 				int i = 0;
 				// Enemies are restored only when the file belongs to the active scene; enemies are
-				// matched by name.
+				// matched by name, each live one taken once.
 				if (string.Equals(lines[i].ToLower().Trim(), SceneManager.GetActiveScene().name.ToLower().Trim())) {
 
 					for (int l = 1; l < lines.Length; l++) {
@@ -117,7 +117,7 @@ public class CurrentSceneState : MonoBehaviour {
 						if (string.Equals(lines[l].ToLower().Trim(), "enemy".ToLower().Trim())) {
 
 							l++;
-							GameObject g = GameObject.Find(lines[l].Trim());
+							GameObject g = System.Array.Find(GameObject.FindGameObjectsWithTag("enemy"), e => e.name == lines[l].Trim() && !ens.Contains(e));
 
 							if (g != null) {
 								l++;

@@ -65,10 +65,10 @@ public class Dialogue : MonoBehaviour {
 			}
 		}
 
-		// Requires the inventory hint first, because the helmet is read directly here.
+		// Requires the inventory hint first; with no helmet worn, it waits.
 		if(inven && !repaired)
 		{
-			if(G.pl.helmet.armor == G.pl.helmet.max_armor){
+			if(G.pl.helmet != null && G.pl.helmet.armor == G.pl.helmet.max_armor){
 				repaired = true;
 				text.text = text.text + " Maxarmor determines how much damage will be reduced by percentage 100 max armor is 100% damage reduction. Armor is is displayed 'currentarmor/maxarmor'.";
 			}

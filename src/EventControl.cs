@@ -123,7 +123,7 @@ public class EventControl : MonoBehaviour {
 			G.center.salvage_gun = true;
 			// A damage rate (damage / fire_rate) of 10 or more always gives a mod back, 1 one time in ten.
 			if (Random.value < item.damage / item.fire_rate / 10f) {
-				string file = perks [(int)(Random.value * perks.Length)];
+				string file = perks [Mathf.Min((int)(Random.value * perks.Length), perks.Length - 1)];
 				GameObject perk = Instantiate ((GameObject)Resources.Load ("Items/PERKS/" + file));
 				perk.name = file;
 				G.center.Equip_store (perk, 3);

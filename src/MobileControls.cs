@@ -67,7 +67,7 @@ public class MobileControls : MonoBehaviour
                         Vector2 a = (pos - new Vector2(mob.transform.localPosition.x, mob.transform.localPosition.y));
                         // A stick is claimed only when a touch begins within 120 units of its
                         // centre. Once the touch is moving or held, it keeps steering it out to
-                        // 300 units.
+                        // 300 units; other touches leave it alone.
                         if (Mathf.Abs(a.magnitude) < 120)
                         {
                             // The touch index is stored, not a finger ID. When an earlier finger
@@ -94,7 +94,7 @@ public class MobileControls : MonoBehaviour
                 {
 
                     Vector2 a = (pos - new Vector2(mob.transform.localPosition.x, mob.transform.localPosition.y));
-                    if (Mathf.Abs(a.magnitude) < 300)
+                    if (i == move && Mathf.Abs(a.magnitude) < 300)
                     {
                         // The vector runs from the touch to the stick centre, so the angle points
                         // away from the finger. Atan2 takes (y, x) here, giving an angle measured
@@ -115,7 +115,7 @@ public class MobileControls : MonoBehaviour
                     }
 
                     Vector2 c = (pos - new Vector2(mof.transform.localPosition.x, mof.transform.localPosition.y));
-                    if (Mathf.Abs(c.magnitude) < 300)
+                    if (i == fire && Mathf.Abs(c.magnitude) < 300)
                     {
                         // The arguments are swapped to (x, y) compared with the move stick, so
                         // this angle is measured from +Y. The extra 15 degrees is a fixed offset
@@ -141,7 +141,7 @@ public class MobileControls : MonoBehaviour
                 if (Input.touches[i].phase == TouchPhase.Stationary)
                 {
                     Vector2 a = (pos - new Vector2(mob.transform.localPosition.x, mob.transform.localPosition.y));
-                    if (Mathf.Abs(a.magnitude) < 300)
+                    if (i == move && Mathf.Abs(a.magnitude) < 300)
                     {
                         angle = Mathf.Atan2(mob.transform.localPosition.y - pos.y, mob.transform.localPosition.x - pos.x) * Mathf.Rad2Deg;
                         mob.dir = angle;
@@ -150,7 +150,7 @@ public class MobileControls : MonoBehaviour
                     }
 
                     Vector2 b = (pos - new Vector2(mof.transform.localPosition.x, mof.transform.localPosition.y));
-                    if (Mathf.Abs(b.magnitude) < 300)
+                    if (i == fire && Mathf.Abs(b.magnitude) < 300)
                     {
                         f_ang = Mathf.Atan2(mof.transform.localPosition.x - pos.x, mof.transform.localPosition.y - pos.y) * Mathf.Rad2Deg;
                         f_ang += 15;

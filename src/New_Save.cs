@@ -79,12 +79,12 @@ public class New_Save : MonoBehaviour
                 brief.text += "\n C'mon use more then " + inputtext.text.Length + " characters.";
             else
             {
-                // This takes the first "then" in brief. The "16 characters" warning also holds
-                // "then", so if it shows first, that earlier spot gets edited. Only one character
-                // is swapped, which fits since the count is always 0 to 2.
-                int index = brief.text.IndexOf("then");
+                // This finds the count after "C'mon use more then", not the "then" of the
+                // "16 characters" warning. Only one character is swapped, which fits since the
+                // count is always 0 to 2.
+                int index = brief.text.IndexOf("C'mon use more then");
                 print(index);
-                index += 5;
+                index += 20;
                 brief.text = brief.text.Remove(index, 1); // Remove old attempt
                 brief.text = brief.text.Insert(index, string.Empty + inputtext.text.Length);
             }

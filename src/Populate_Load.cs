@@ -23,8 +23,8 @@ public class Populate_Load : MonoBehaviour {
 
 		if (Files.Length > 0) {
 
-			// Each folder adds 91 units of height while buttons are spaced 100 apart.
-			GetComponent<RectTransform>().sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, Files.Length * 91);
+			// Each folder adds 100 units of height, as buttons are spaced 100 apart.
+			GetComponent<RectTransform>().sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, Files.Length * 100);
 			GetComponent<RectTransform>().localPosition = new Vector2(GetComponent<RectTransform>().localPosition.x, 0);
 
 			for (int i = 0; i < Files.Length; i++) {

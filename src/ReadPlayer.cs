@@ -51,6 +51,7 @@ public class ReadPlayer : MonoBehaviour {
         if (reader != null) { 
 
             string file = reader.ReadToEnd();
+            reader.Close();
             string[] read = file.Split('\n');
 
             int i = 0;
@@ -103,8 +104,8 @@ public class ReadPlayer : MonoBehaviour {
 
                     ReadItem(read, i, ref clone); 
 
-                    // "ull" matches both "null" and "Null", which mark an empty gear slot.
-                    if (!clone.Contains("ull"))
+                    // "null" and "Null" mark an empty gear slot.
+                    if (clone.Trim().ToLower() != "null")
                     {
 
                         GameObject prefab = Resources.Load("Items/GUNS/" + clone.Trim()) as GameObject;
@@ -139,7 +140,7 @@ public class ReadPlayer : MonoBehaviour {
                     i++;
                     string clone = string.Empty;
                     ReadItem(read, i, ref clone);
-                    if (!clone.Contains("ull"))
+                    if (clone.Trim().ToLower() != "null")
                     {
                         GameObject prefab = Resources.Load("Items/HELMETS/" + clone.Trim()) as GameObject;
 
@@ -169,7 +170,7 @@ public class ReadPlayer : MonoBehaviour {
                     i++;
                     string clone = string.Empty;
                     ReadItem(read, i, ref clone);
-                    if (!clone.Contains("ull"))
+                    if (clone.Trim().ToLower() != "null")
                     {
 
 
@@ -204,7 +205,7 @@ public class ReadPlayer : MonoBehaviour {
                         // ReadItem is handed the ITEM line itself and skips past it. i is not
                         // moved here, so the value lines are scanned again as possible keywords.
                         ReadItem(read, i, ref clone);
-                        if (!clone.Contains("ull"))
+                        if (clone.Trim().ToLower() != "null")
                         {
 
                            
@@ -264,7 +265,7 @@ public class ReadPlayer : MonoBehaviour {
 
                                 }
 
-                                // The slot count rises both for stored items and for "null"
+                                // The slot count rises for stored items, unknown names and "null"
                                 // entries. This keeps each item's slot equal to its position in
                                 // the save, with gaps preserved.
                                 slots++;
@@ -273,6 +274,7 @@ public class ReadPlayer : MonoBehaviour {
                             else
                             {
                                 print("notFoundbyName");
+                                slots++;
                             }
                         }
                         else

@@ -182,7 +182,7 @@ public class Room_Pic : MonoBehaviour {
                         int[] options = GetWallOptions(x, y);
                         if (options.Length > 0)
                         {
-                            int n = (int)(Random.value * options.Length);
+                            int n = Mathf.Min((int)(Random.value * options.Length), options.Length - 1);
 
                             float angle=0;
                             Vector3 position = WallObjectOffset(options[n],ref angle);
@@ -298,10 +298,10 @@ public class Room_Pic : MonoBehaviour {
                         if (Random.value < 0.08f)
                         {
                             poi2 = poi2 + Mathf.RoundToInt(Random.value * 2);
-                            if (poi2 > gun.Length-1)
-                            {
-                                poi2 = gun.Length-1;
-                            }
+                        }
+                        if (poi2 > gun.Length-1)
+                        {
+                            poi2 = gun.Length-1;
                         }
                         en.gun = gun[poi2];
                         // Only a gun with pistol_rifle set can be dual-wielded, and the second
@@ -320,10 +320,10 @@ public class Room_Pic : MonoBehaviour {
                         if (Random.value < 0.08f)
                         {
                             poi3 = poi3 + Mathf.RoundToInt(Random.value * 2);
-                            if (poi3 > helmet.Length - 1)
-                            {
-                                poi3 = helmet.Length - 1;
-                            }
+                        }
+                        if (poi3 > helmet.Length - 1)
+                        {
+                            poi3 = helmet.Length - 1;
                         }
                         // 80% of soldiers get a helmet and 90% get body armor.
                         if (Random.value>0.2f)
@@ -335,10 +335,10 @@ public class Room_Pic : MonoBehaviour {
                         if (Random.value < 0.08f)
                         {
                             poi4 = poi4 + Mathf.RoundToInt(Random.value * 2) ;
-                            if (poi4 > armor.Length-1)
-                            {
-                                poi4 = armor.Length-1;
-                            }
+                        }
+                        if (poi4 > armor.Length-1)
+                        {
+                            poi4 = armor.Length-1;
                         }
                         if (Random.value > 0.1f)
                         {
@@ -666,8 +666,8 @@ public class Room_Pic : MonoBehaviour {
      
         int last =0;
         int last_spot = -1;
-        // Selection pass: each step takes the smallest rating that is at least the previous one,
-        // skipping only the item picked last.
+        // Selection pass: each step takes the smallest rating above the previous one, or an equal
+        // rating further down the list, so tied items each come once.
         for (int x = 0; x < items.Length; x++)
         {
             rates2[x] = new Rater();
@@ -680,7 +680,7 @@ public class Room_Pic : MonoBehaviour {
             for (int i = 0; i < items.Length; i++)
             {
                 
-                if (rates[i].rating >= last && last_spot != i)
+                if (rates[i].rating > last || (rates[i].rating == last && i > last_spot))
                 {
                     if (rates[i].rating < low_num)
                     {

@@ -13,6 +13,7 @@ public class Store : MonoBehaviour
 
     Vector3 panel;
     Vector3 gear;
+    bool open; // this store opened the panel
 
     //for_start_up_only
     public ITEM[] items;
@@ -42,7 +43,7 @@ public class Store : MonoBehaviour
 
         // Close the menu when the player walks away from the open store
         if ((transform.position - G.pl.transform.position).magnitude > 35
-            && Panel.activeSelf)
+            && open)
             G.center.MENU.SetActive(false);
 
         // Open and walk away-??? 
@@ -144,6 +145,7 @@ public class Store : MonoBehaviour
         // Shifts the menu left so the store panel has room beside it.
         G.center.MENU.GetComponent<RectTransform>().localPosition = new Vector3(-220, 0, 35);
         Panel.SetActive(true);
+        open = true;
 
     }
 
@@ -154,6 +156,9 @@ public class Store : MonoBehaviour
             G.center.storedeactivates[i].SetActive(true);
         G.center.MENU.transform.localPosition = panel;
         G.center.GearParent.transform.localPosition = gear;
+        if (open)
+            G.mapscript.gameObject.SetActive(true);
+        open = false;
         Panel.SetActive(false);
     }
 

@@ -69,8 +69,8 @@ public class UseofInven : MonoBehaviour
 
         if (step == 3)
         {
-            // This reads G.pl.gun with no null check.
-            if (G.pl.gun.chain)
+            // With no gun worn, the step waits.
+            if (G.pl.gun != null && G.pl.gun.chain)
             {
                 step++;
                 G.sounds.Play_clip(1);

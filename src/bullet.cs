@@ -368,13 +368,12 @@ public class bullet : MonoBehaviour {
                 for (int i = 0; i < s; i++)
                 {
                     magcheck += 1;
-                    // The index is wrapped before it is used. An empty enemy list would still
-                    // index at 0 and throw.
+                    // The index is wrapped before it is used; an empty enemy list is skipped.
                     if (magcheck >= G.enemies.Count)
                     {
                         magcheck = 0;
                     }
-                    if (G.enemies[magcheck] != null)
+                    if (magcheck < G.enemies.Count && G.enemies[magcheck] != null)
                     {
                         Vector3 distance = G.enemies[magcheck].transform.position - this.transform.position;
                         if (distance.magnitude < 50)

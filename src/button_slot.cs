@@ -114,8 +114,9 @@ public class button_slot : MonoBehaviour {
 				item_obj.transform.rotation *= Quaternion.AngleAxis (180f, Vector3.up);
 			}
 			Bounds mb = item_obj.GetComponent<MeshFilter> ().mesh.bounds; 
-			// Shifting by the mesh's minimum x puts the left edge of the model on the slot origin.
-			item_obj.transform.localPosition = new Vector3(-mb.min.x,0,-5f);
+			// Shifting by the mesh's minimum x, at the fourfold scale below, puts the left edge of
+			// the model on the slot origin.
+			item_obj.transform.localPosition = new Vector3(-mb.min.x*4f,0,-5f);
 			item_obj.transform.localScale = Vector3.one*4f; 
 			name = item_obj.name; 
 			name_text.color = new Color (1, 1, 1, 1); 
@@ -127,9 +128,8 @@ public class button_slot : MonoBehaviour {
 			if (cur_item.damage != 0) {
 				if (cur_item.fire_type == 1) {
 					// Burst guns count seven hits per shot. For damage 2 and fire_rate 4 this
-					// gives 35, and the trailing 25 is appended as text, so the label reads
-					// "3525".
-					mytext.text =""+(int)((value*7)/(cur_item.fire_rate)*10)+25; 
+					// gives 35, and 25 is added, so the label reads "60".
+					mytext.text =""+((int)((value*7)/(cur_item.fire_rate)*10)+25); 
 				} else {
 					mytext.text =""+(int)((value)/(cur_item.fire_rate)*10); 
 				}

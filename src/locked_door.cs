@@ -63,7 +63,7 @@ public class locked_door : MonoBehaviour {
 		if(locked) {
 			// After more than 10 frames, and when the door is within 3 degrees of its start angle,
 			// it is limited to a 90 degree swing to one side set by min_max.
-			if(untouch > 10 && Mathf.Abs(transform.eulerAngles.y - yyy) < 3f) {
+			if(untouch > 10 && Mathf.Abs(G.AngleBetween(transform.eulerAngles.y, yyy)) < 3f) {
 				hj.useLimits = true;
 				JointSpring temp = hj.spring;
 				temp.spring      = 10000f;

@@ -210,7 +210,7 @@ public class player : MonoBehaviour
             if (health <= -199 && health + Time.deltaTime * 60 > -199)
             {
                 Text deadt = G.c_script.Dead_Panel.transform.GetChild(0).GetComponent<Text>();
-                deadt.text = G.Death_Texts[(int)(UnityEngine.Random.value * G.Death_Texts.Length)];
+                deadt.text = G.Death_Texts[Mathf.Min((int)(UnityEngine.Random.value * G.Death_Texts.Length), G.Death_Texts.Length - 1)];
             }
 
             if (health < -200)
@@ -312,10 +312,11 @@ public class player : MonoBehaviour
                 }
 
                 bool success = false;
-                // Casts down from 5 above the player. The first recognised hit decides the height:
+                // Casts down from 5 above the player. The nearest recognised hit decides the height:
                 // the start stairs pull y toward -5, the end stairs snap to the surface +6.6, and
-                // "Map" eases toward 6.5. Hit order from RaycastAll is not sorted.
+                // "Map" eases toward 6.5. Hits from RaycastAll are sorted nearest first.
                 RaycastHit[] stonks = Physics.RaycastAll(new Ray(transform.position + Vector3.up * 5, Vector3.down));
+                System.Array.Sort(stonks, (a, b) => a.distance.CompareTo(b.distance));
                 for (int i = 0; i < stonks.Length; i++)
                 {
                     if (stonks[i].collider.name == "Start_Stairs")
@@ -531,8 +532,8 @@ public class player : MonoBehaviour
                 {
                     move_angle = 270;
                 }
-                // && binds tighter than ||, so S always sets 90, even after W has set 270.
-                if (Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.DownArrow) && move_angle == -1)
+                // S or the down arrow sets 90 only when W or the up arrow has not set 270.
+                if ((Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.DownArrow)) && move_angle == -1)
                 {
                     move_angle = 90;
                 }

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A pool of five AudioSources on one object, so up to five clips can overlap.
+/// A pool of five AudioSources, each on a child of its own, so up to five clips can overlap at
+/// their own places.
 /// </summary>
 public class Sounds : MonoBehaviour {
 
@@ -11,7 +12,8 @@ public class Sounds : MonoBehaviour {
 		void Start () {
 		source = new AudioSource[5];
 		for (int i = 0; i < 5; i++) {
-			source[i] = gameObject.AddComponent<AudioSource> ();
+			source[i] = new GameObject ("Source").AddComponent<AudioSource> ();
+			source[i].transform.SetParent (transform, false);
 			}
 		}
 	
@@ -21,8 +23,7 @@ public class Sounds : MonoBehaviour {
 		source [ns].spatialBlend = 0;
 		source [ns].clip = clips [slot];
 		source[ns].minDistance = 50;
-		// Every source shares this object's transform. Moving it for one positional sound also
-		// moves any clip already playing.
+		// A 2D clip plays the same wherever its source is.
 		transform.position = transform.position;
 		source [ns].volume = 1;
 		source [ns].pitch = 1;
@@ -34,11 +35,12 @@ public class Sounds : MonoBehaviour {
 	public void Play_clip(int slot, Vector3 position){
 		int ns = not_playing();
 		source [ns].volume = 1;
-		// Fully 3D, while the two-argument overload is 2D. The later overloads keep whatever
-		// blend, volume and pitch the reused source had from before.
+		// Fully 3D, while the two-argument overload is 2D. The later overloads are 3D too and
+		// set their own volume and pitch.
 		source[ns].spatialBlend = 1;
+		source [ns].pitch = 1;
 		source[ns].minDistance = 50;
-		transform.position = position;
+		source[ns].transform.position = position;
 		source[ns].clip = clips[slot];
 		source [ns].Play ();
 		}
@@ -46,8 +48,10 @@ public class Sounds : MonoBehaviour {
 	public void Play_clip(int slot, Vector3 position, float volume){
 			int ns = not_playing();
 			source [ns].clip = clips [slot];
+		source[ns].spatialBlend = 1;
+		source [ns].pitch = 1;
 		source[ns].minDistance = 50;
-		transform.position = position;
+		source[ns].transform.position = position;
 			source [ns].volume = volume;
 			source [ns].Play ();
 	}
@@ -55,8 +59,9 @@ public class Sounds : MonoBehaviour {
 	public void Play_clip(int slot, Vector3 position, float volume, float pitch){
 		int ns = not_playing();
 		source [ns].clip = clips [slot];
+		source[ns].spatialBlend = 1;
 		source[ns].minDistance = 50;
-		transform.position = position;
+		source[ns].transform.position = position;
 		source [ns].volume = volume;
 		source [ns].pitch = pitch;
 		source [ns].Play ();

@@ -18,7 +18,7 @@ public class spawner : MonoBehaviour {
 
 			if (!visable && G.enemies.Count < 10) {
 
-				int _o = (int)(Random.value * mo.Length);
+				int _o = Mathf.Min((int)(Random.value * mo.Length), mo.Length - 1);
 				GameObject c = Instantiate(mo[_o]);
 				c.transform.position = transform.position;
 				c.GetComponent<Monster>().seen = true;

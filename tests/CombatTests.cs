@@ -187,7 +187,15 @@ public class CombatTests
             jumped = (boss.transform.position - was).magnitude > 10 && boss.ani.IsPlaying("attack") && boss.teli.activeSelf;
         }
         Assert.True(jumped);
+        // One jump a spin: for the rest of it the boss stays where he landed.
+        for (int f = 0; f < 120 && boss.ani.IsPlaying("attack"); f++)
+        {
+            Vector3 was = boss.transform.position;
+            Engine.Step(1);
+            Assert.True((boss.transform.position - was).magnitude < 10);
+        }
         G.pl.deaths = 2;
+        G.pl.kills = 0;
         G.pl.game_time = 3725;
         boss.health = 0;
         Engine.Step(1);

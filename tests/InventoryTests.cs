@@ -87,18 +87,40 @@ public class InventoryTests
         Assert.Equal(364, G.pl.scraps);
 
         Store store = Object.FindObjectOfType<Store>();
+        // A second store far off leaves this one's menu open.
+        Object.Instantiate(store.gameObject).transform.position += new Vector3(0, 0, -150);
+        Engine.Step(1);
         Play.Tap(store.transform.position);
         Assert.True(G.center.STOREPANEL.activeSelf);
         Assert.True(G.center.MENU.activeSelf);
         Assert.Equal(new[] { "Revolver", "Rifle", "Shotgun", "Helmet", "Armor", "HeavyHelmet", "HeavyArmor" },
             store.slots.Where(s => s.item_obj != null).Select(s => s.item_obj.name));
         Assert.Equal("ŝ120", store.slots[0].store_cost.text);
+        // The shotgun's 30 (15 x 7 / 35 x 10) plus 25.
+        Assert.Equal("55", store.slots[2].mytext.text);
         Select(store.slots[0].gameObject);
         Play.Click("Equip");
         Engine.Step(1);
         Assert.Equal(244, G.pl.scraps);
         Assert.Null(store.slots[0].item_obj);
         Assert.Equal("Revolver", G.center.slots[1].item_obj.name);
+        // Walking off closes the store and brings the map back.
+        G.pl.transform.position += new Vector3(0, 0, -40);
+        Engine.Step(2);
+        Assert.False(G.center.MENU.activeSelf);
+        Assert.True(G.c_script.Minimap.activeSelf);
+
+        // Above 100 frames a second a step still mends 1; with no chest armour, a full helmet ends the repair.
+        G.pl.armor.armor = 5;
+        Time.timeScale = 0.5f;
+        Play.Click("RepairAll");
+        Engine.Step(30);
+        Time.timeScale = 1;
+        Assert.Equal(15, G.pl.armor.armor);
+        G.pl.armor = null;
+        Play.Click("RepairAll");
+        Engine.Step(1);
+        Assert.False(G.center.REPAIRING);
         Assert.Empty(Engine.Errors);
     }
 
@@ -164,7 +186,7 @@ public class InventoryTests
         Assert.True(Vector3.Angle(Quaternion.AngleAxis(30, Vector3.left) * Vector3.up, fan.up) < 0.1f);
 
         Sounds pool = G.sounds;
-        AudioSource[] sources = pool.GetComponents<AudioSource>();
+        AudioSource[] sources = pool.GetComponentsInChildren<AudioSource>();
         for (int i = 0; i < 6; i++)
         {
             pool.Play_clip(i);
@@ -172,6 +194,15 @@ public class InventoryTests
         }
         Assert.Equal(5, sources.Length);
         Assert.Equal(new[] { "clip5", "clip1", "clip2", "clip3", "clip4" }, sources.Select(a => a.clip.name));
+        // Each source keeps its own place, and a positional clip plays 3D at pitch 1 whatever its source played before.
+        Engine.Step(120);
+        pool.Play_clip(0, new Vector3(10, 0, 0), 0.5f, 2f);
+        pool.Play_clip(1);
+        Engine.Step(120);
+        pool.Play_clip(2, new Vector3(50, 0, 0));
+        pool.Play_clip(3, new Vector3(90, 0, 0), 0.5f);
+        Assert.Equal(new[] { 1f, 1f }, new[] { sources[0].pitch, sources[1].spatialBlend });
+        Assert.Equal(new[] { 50, 90 }, new[] { Mathf.RoundToInt(sources[0].transform.position.x), Mathf.RoundToInt(sources[1].transform.position.x) });
 
         Up(); Up();
         Transform train = Play.Find("Train").transform;
@@ -293,6 +324,13 @@ public class InventoryTests
         Play.Click("Next");
         Engine.Step(1);
         Assert.Equal(3, UseofInven.step);
+        // With no gun worn, step 3 waits.
+        ITEM gun = G.pl.gun;
+        G.pl.gun = null;
+        Engine.Step(2);
+        Assert.Equal(3, UseofInven.step);
+        Assert.Empty(Engine.Errors);
+        G.pl.gun = gun;
         Equip("chain");
         Engine.Step(1);
         Assert.Equal(4, UseofInven.step);

@@ -140,6 +140,19 @@ public class LevelTests
         Assert.All(high, e => Assert.Same(e.right_hand, e.gun.transform.parent));
         // A living soldier's gun is no item to pick up.
         Assert.All(high, e => Assert.True(e.gun.equipped));
+        // At difficulty 100 the gear index reaches the end of each list and stays on the last item.
+        Engine.RegisterScene("Level100", () => Example.Levels.Build(100));
+        Enter("Level100", false);
+        Assert.NotEmpty(Soldiers());
+        Assert.All(Soldiers(), e => Assert.Equal(60, e.gun.damage));
+        // Tied ratings each come once.
+        GameObject beanie = Engine.Prefab("Beanie");
+        beanie.AddComponent<ITEM>().armor = 10;
+        Engine.RegisterPrefab("Items/HELMETS/Beanie", beanie);
+        room = Play.Find("Room_Parent").GetComponent<Room_Pic>();
+        room.SortItems();
+        Assert.Equal(4, room.helmet.Distinct().Count());
+        Assert.Equal(new[] { 10, 10, 25, 45 }, room.helmet.Select(h => h.armor));
         Assert.Empty(Engine.Errors);
     }
 
@@ -234,6 +247,11 @@ public class LevelTests
         Assert.True(G.canvas.activeSelf);
         Assert.True(GameObject.Find("CameraPoints") == null);
         Near(Pos + new Vector3(0, 90, 55), G.cam.transform.position);
+        // Back on Level0 outside a new game, there is no intro.
+        Enter("Level0", false);
+        Engine.Step(1);
+        Assert.True(GameObject.Find("CameraPoints") == null);
+        Near(Pos + new Vector3(0, 90, 55), G.cam.transform.position);
         Assert.Empty(Engine.Errors);
     }
 
@@ -317,6 +335,19 @@ public class LevelTests
         G.pl.health = 50;
         Engine.Step(1);
         Assert.Equal(200, G.pl.health);
+
+        // After the inventory hint, a helmet taken off leaves the repair hint waiting.
+        UseofInven.active = false;
+        G.center.Equip_store((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Items/HELMETS/Cap")), 1);
+        G.center.Equip_store((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Items/ARMOR/Vest")), 2);
+        G.pl.helmet.armor = 5;
+        Engine.Step(1);
+        Play.Click("Menu_Button");
+        Engine.Step(1);
+        Assert.Contains("Through your inventory", say.text);
+        G.pl.helmet = null;
+        Engine.Step(2);
+        Assert.DoesNotContain("Maxarmor", say.text);
         Assert.Empty(Engine.Errors);
     }
 
@@ -379,6 +410,13 @@ public class LevelTests
         Place(206, 6.5f, 216);
         Engine.Step(1);
         Assert.Equal(6.5f + (-5 - 6.5f) / 8, Pos.y, 3);
+        // Stairs over the floor: the nearer hit, the stairs' top at 1, decides.
+        GameObject step = new GameObject("End_Stairs");
+        step.AddComponent<BoxCollider>().size = new Vector3(12, 2, 12);
+        step.transform.position = new Vector3(100, 0, 216);
+        Place(100, 6.5f, 216);
+        Engine.Step(1);
+        Assert.Equal(1 + 6.6f, Pos.y, 3);
     }
 
     [Fact]
@@ -388,6 +426,8 @@ public class LevelTests
         Play.NewGame("Tester");
         int revolver = CurrentSceneState.ItemNumber(new Vector3(175, 1, 196));
         G.pickedUp.Add(revolver);
+        // Picked up elsewhere, with the coordinates of the helmet's place in another order.
+        G.pickedUp.Add(CurrentSceneState.ItemNumber(new Vector3(236, 1, 175)));
         System.IO.File.WriteAllText(dir + "/Level_Info/Tester/SCENESTATE.txt", "Level1\nenemy\nGuard#1\nX:60 Y:6 Z:200\n");
         G.LoadState = true;
         Enter("Level1", true);

@@ -276,6 +276,14 @@ public class MenuTests
         Engine.Step(1);
         Assert.NotNull(GameObject.Find("Guard#2"));
         Assert.NotEqual(70, Play.Find("Guard#1").transform.position.x);
+
+        // Two live soldiers of one name each get their own saved place.
+        File.WriteAllText(file, "Level1\nenemy\nGuard#1\nX:70 Y:6 Z:200\nenemy\nGuard#1\nX:90 Y:6 Z:210\n");
+        SceneManager.LoadScene("Level1");
+        Engine.Step(2);
+        Play.Find("Guard#2").name = "Guard#1";
+        CurrentSceneState.ReadScene();
+        Assert.Equal(new[] { 70f, 90f }, GameObject.FindGameObjectsWithTag("enemy").Where(g => g.name == "Guard#1").Select(g => g.transform.position.x).OrderBy(x => x));
         Assert.Empty(Engine.Errors);
     }
 
@@ -287,7 +295,7 @@ public class MenuTests
         Play.Click("Load_Game");
         Populate_Load list = Play.Find("Load_List").GetComponent<Populate_Load>();
         Assert.Equal(new[] { "Alpha", "Beta", "Gamma" }, Listed(list));
-        Assert.Equal(3 * 91, list.GetComponent<RectTransform>().sizeDelta.y);
+        Assert.Equal(3 * 100, list.GetComponent<RectTransform>().sizeDelta.y);
 
         Directory.Delete(dir + "/Level_Info/Beta", true);
         Saves(dir, "Delta");
