@@ -401,7 +401,6 @@ public class Enemy : MonoBehaviour {
         ani.Play("Death");
         GetComponent<Collider>().enabled = false;
         rb.isKinematic = true;
-        Destroy(gameObject, 5f);
         // Kills and loot count only while the level timer is below 1.
         if (G.new_level_timer < 1f) {
             G.pl.kills++;
@@ -444,6 +443,7 @@ public class Enemy : MonoBehaviour {
                 SalvagePick.transform.position = transform.position;
                 Destroy(droppedItem.gameObject);
             }
+			Destroy(gameObject, 5f);
             // Grenades and perks are rolled only when nothing else dropped. Each else-if draws a
             // fresh roll.
             if (droppedItem == null && SalvagePick == null) {
