@@ -67,25 +67,26 @@ public class PathSearch : MonoBehaviour {
 				} else {
 
 					// On a blocked step the node pulls back half a step toward its parent and
-					// tries sides at 100 and 260 degrees. A side node hangs from that parent (or from the
-					// origin itself), and that leg is the one checked.
+					// tries sides at 100 and 260 degrees. A side node hangs from that parent (or
+					// from the origin itself), and that leg is the one checked.
 					if (path[tc[i]].last != -1) path[tc[i]].point += (path[path[tc[i]].last].point - path[tc[i]].point).normalized * Length / 2;
 
+					int from = path[tc[i]].last != -1 ? path[tc[i]].last : tc[i];
 					Vector3 side = Quaternion.AngleAxis(100, Vector3.up) * dir;
 					point = path[tc[i]].point + side * Length;
 
-					if (CheckPoint(path[tc[i]].last != -1 ? path[tc[i]].last : tc[i], ref point)) {
+					if (CheckPoint(from, ref point)) {
 
-						path.Add(new PathPoints { point = point, last = path[tc[i]].last != -1 ? path[tc[i]].last : tc[i], dir = side });
+						path.Add(new PathPoints { point = point, last = from, dir = side });
 						nc.Add(path.Count - 1);
 					}
 
 					side = Quaternion.AngleAxis(260, Vector3.up) * dir;
 					point = path[tc[i]].point + side * Length;
 
-					if (CheckPoint(path[tc[i]].last != -1 ? path[tc[i]].last : tc[i], ref point)) {
+					if (CheckPoint(from, ref point)) {
 
-						path.Add(new PathPoints { point = point, last = path[tc[i]].last != -1 ? path[tc[i]].last : tc[i], dir = side });
+						path.Add(new PathPoints { point = point, last = from, dir = side });
 						nc.Add(path.Count - 1);
 					}
 
