@@ -434,7 +434,7 @@ public class Boss : MonoBehaviour {
 
 	void OnCollisionEnter(Collision coll){
 		if(coll.collider.tag == "door"){
-			G.sounds.Play_clip(4, transform.position);
+			G.sounds.Play_clip(SoundManager.ELCLIPS.door_knock, transform.position);
 		}
 		if(coll.collider.tag == "Player"){
 			attacking = true;

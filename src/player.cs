@@ -609,7 +609,7 @@ public class player : MonoBehaviour
     {
         if (coll.collider.tag == "door")
         {
-            G.sounds.Play_clip(4, transform.position);
+            G.sounds.Play_clip(SoundManager.ELCLIPS.door_knock, transform.position);
         }
     }
 
