@@ -194,8 +194,7 @@ public class Center : MonoBehaviour {
 				// instance ID.
 				if (GunID != G.pl.gun.gameObject.GetInstanceID()) {
 					//change skins
-					Mesh hisMesh = G.pl.gun.gameObject.GetComponent<MeshFilter> ().sharedMesh;
-					Gunpanel.GetComponent<MeshFilter> ().sharedMesh = hisMesh;
+					Gunpanel.GetComponent<MeshFilter> ().sharedMesh = G.pl.gun.gameObject.GetComponent<MeshFilter> ().sharedMesh;
 
 					Gunpanel.GetComponent<Renderer> ().materials = G.pl.gun.gameObject.GetComponent<Renderer> ().materials; 
 					GunID = G.pl.gun.gameObject.GetInstanceID ();
@@ -355,7 +354,7 @@ public class Center : MonoBehaviour {
 		//add new ones 
 		for (int j = 0; j < slots_y; j++) {
 			for (int i = 0; i < slots_x; i++) {
-				GameObject temp = Instantiate (slott) as GameObject;
+				GameObject temp = Instantiate (slott);
 				temp.transform.SetParent (MENU.transform); 
 
 				temp.transform.localScale = new Vector3 (1, 1,1); 

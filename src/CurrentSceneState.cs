@@ -122,8 +122,7 @@ public class CurrentSceneState : MonoBehaviour {
 							if (g != null) {
 								l++;
 								ens.Add(g);
-								Vector3 v = PositionRead(lines[l]);
-								ens[ens.Count - 1].transform.position = v;
+								ens[ens.Count - 1].transform.position = PositionRead(lines[l]);
 							}
 						}
 					}
@@ -183,10 +182,7 @@ public class CurrentSceneState : MonoBehaviour {
 				s++;
 			else i = position + 8;
 		}
-		string read2 = read.Substring(position, s);
-		float i_2 = float.Parse(read2);
-
-		return (i_2);
+		return float.Parse(read.Substring(position, s));
 	}
 
 	private static int Position_Of(string read, string value) {

@@ -27,13 +27,12 @@ public class Dialogue : MonoBehaviour {
 		// Text over 50 characters scrolls off word by word; shorter text stays and the timer is
 		// held at zero.
 		if(text.text.Length > 50){
-			bool sf = false;
 			timer += Time.deltaTime;
 			// Starts only after one second, then fires on frames where the timer modulo 0.3 is
 			// under 0.02, so the pace depends on frame rate.
 			if(timer > 1.0f && timer % .3f < .02f){
 				// A word ending a sentence or clause restarts the one-second pause.
-				if(TextAccept(sf)){
+				if(TextAccept(false)){
 					timer = 0.0f;
 				}
 			}

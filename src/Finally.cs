@@ -23,8 +23,7 @@ public class Finally : MonoBehaviour {
             int hours = (int) (G.pl.game_time / 60 / 60);
             int minutes = ((int)(G.pl.game_time / 60) - hours * 60);
             Text startingText3 = finalpanel.transform.GetChild(2).GetComponent<Text>();
-            string textstuff = startingText3.text;
-            startingText3.text = textstuff + hours + ":" + minutes;
+            startingText3.text = startingText3.text + hours + ":" + minutes;
 
 
             finalpanel.SetActive(true);

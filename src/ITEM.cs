@@ -116,7 +116,7 @@ public class ITEM : MonoBehaviour {
 					// The player must be within 30 units of the item to pick it up.
 					if(Mathf.Abs((G.pl.transform.position - transform.position).magnitude) < 30f) 
 					{
-		                if(Mathf.Abs(((Vector2)(Input.mousePosition - (Vector3)G.cam.WorldToScreenPoint(transform.position))).magnitude) < 35 || m_to) 
+		                if(Mathf.Abs(((Vector2)(Input.mousePosition - G.cam.WorldToScreenPoint(transform.position))).magnitude) < 35 || m_to) 
 						{
 							// Equip_store decides whether the item was taken; only then is it
 							// marked equipped and its UI removed. Gear worn at once is taken too, but

@@ -68,8 +68,7 @@ public class Monster : MonoBehaviour {
 				if (health > 0 && starthealth > 0) {
 
 					// Full health gives width 4.8; half health (50 of 100) gives 2.4.
-					float h = (health / starthealth) * 4.8f;
-					healthbar.transform.localScale = new Vector3(h, 0.67f, 1);
+					healthbar.transform.localScale = new Vector3((health / starthealth) * 4.8f, 0.67f, 1);
 				}
 
 				if (dead) {

@@ -71,7 +71,6 @@ public class ReadPlayer : MonoBehaviour {
 
             // Line 1 holds the position in the "X:.. Y:.. Z:.." form that GetPosition expects.
             G.player.transform.position = GetPosition(read, i);
-            i = i;
 
             // The keyword checks run one after another within the same pass. A check that steps i
             // onto its value line leaves later checks testing that value line, not the keyword
@@ -111,7 +110,7 @@ public class ReadPlayer : MonoBehaviour {
                         GameObject prefab = Resources.Load("Items/GUNS/" + clone.Trim()) as GameObject;
                         if (prefab != null)
                         {
-                            GameObject go = Instantiate(prefab) as GameObject;
+                            GameObject go = Instantiate(prefab);
                             go.name = clone;
                             // The saved stats are written after EquipThisPlayer, so they replace
                             // whatever values the prefab's ITEM carried onto the equipped gun.
@@ -146,7 +145,7 @@ public class ReadPlayer : MonoBehaviour {
 
                         if (prefab != null)
                         {
-                            GameObject go = Instantiate(prefab) as GameObject;
+                            GameObject go = Instantiate(prefab);
                             if (go != null)
                             {
                                 go.name = clone;
@@ -177,7 +176,7 @@ public class ReadPlayer : MonoBehaviour {
                         GameObject prefab = Resources.Load("Items/ARMOR/" + clone.Trim()) as GameObject;
                         if (prefab != null)
                         {
-                            GameObject go = Instantiate(prefab) as GameObject;
+                            GameObject go = Instantiate(prefab);
                             go.name = clone;
                             go.GetComponent<ITEM>().EquipArmor(G.pl.gameObject);
                             G.pl.armor.armor = Mathf.RoundToInt(armor);
@@ -228,7 +227,7 @@ public class ReadPlayer : MonoBehaviour {
 
                             if (prefab != null)
                             {
-                                GameObject go = Instantiate(prefab) as GameObject;
+                                GameObject go = Instantiate(prefab);
                                 if (go != null)
                                 {
                                     go.name = clone.Trim();
@@ -427,10 +426,7 @@ public class ReadPlayer : MonoBehaviour {
             }
         }
 
-        string new_string = read.Substring(position, n);
-        float X = float.Parse(new_string);
-
-        return X;
+        return float.Parse(read.Substring(position, n));
     }
 
 

@@ -96,7 +96,7 @@ public class Room_Pic : MonoBehaviour {
                     // already turned into 2. Floor therefore also runs under walls.
                     Adaption(x, y, ref x_scale, ref y_scale, 2);
 
-                    GameObject go = Instantiate(wall_base) as GameObject; go.transform.SetParent(wallsandfloors);
+                    GameObject go = Instantiate(wall_base); go.transform.SetParent(wallsandfloors);
                     go.name = "Floor:" + go_count; go_count++;
 
                     Material floor_1 = floor;
@@ -141,7 +141,7 @@ public class Room_Pic : MonoBehaviour {
                     int y_scale = 1;
                     Adaption(x, y, ref x_scale, ref y_scale, 1);
 
-                    GameObject go = Instantiate(wall_base) as GameObject; go.transform.SetParent(wallsandfloors);
+                    GameObject go = Instantiate(wall_base); go.transform.SetParent(wallsandfloors);
                     go.name = "Wall:" + go_count; go_count++;
 
 
@@ -192,7 +192,7 @@ public class Room_Pic : MonoBehaviour {
                             // prop type.
                             int poi = (x * y * 19) % wall.Length;
 
-                            GameObject go = Instantiate(wall[poi]) as GameObject;
+                            GameObject go = Instantiate(wall[poi]);
                             go.transform.SetParent(wallobjects);
                             go.transform.position = new Vector3(x * 3, 0, y * 3)+position;
                             go.transform.eulerAngles = new Vector3(0, angle, 0);
@@ -281,7 +281,7 @@ public class Room_Pic : MonoBehaviour {
                     if (l[x][y] == 2 && Random.value < 0.03f && CenterClear(x, y))
                     {
                         int poi = (x * y * 17) % center.Length;
-                        GameObject go = Instantiate(enemy) as GameObject;
+                        GameObject go = Instantiate(enemy);
                         go.name = "Soldier#" + soldier;
                         go.transform.position = new Vector3(x * 3, 6.5f, y * 3);
                         go.transform.eulerAngles = new Vector3(0, Random.value * 360, 0);
@@ -440,7 +440,7 @@ public class Room_Pic : MonoBehaviour {
                     {
 
                         int poi = (x * y * 17) % center.Length;
-                        GameObject go = Instantiate(center[poi]) as GameObject;
+                        GameObject go = Instantiate(center[poi]);
                         go.transform.SetParent(centerobjects);
                         go.transform.position = new Vector3(x * 3, 0, y * 3);
                         go.transform.eulerAngles = new Vector3(0, Random.value * 360, 0);
@@ -468,7 +468,7 @@ public class Room_Pic : MonoBehaviour {
                     {
 
                         int poi = (x * y * 17) % decals.Length;
-                        GameObject go = Instantiate(decals[poi]) as GameObject;
+                        GameObject go = Instantiate(decals[poi]);
                         go.transform.SetParent(centerobjects);
                         go.transform.position = new Vector3(x * 3, 0, y * 3);
                         go.transform.eulerAngles = new Vector3(0, Random.value * 360, 0);

@@ -444,7 +444,7 @@ public class bullet : MonoBehaviour {
                             if (enem != null)
                             {
 
-                                enem.health -= (float)3f;
+                                enem.health -= 3f;
                             }
 
                             else
@@ -453,7 +453,7 @@ public class bullet : MonoBehaviour {
                                 if (monster != null)
                                 {
 
-                                    monster.health -= (float)3f;
+                                    monster.health -= 3f;
                                 }
                             }
                         }
@@ -464,7 +464,7 @@ public class bullet : MonoBehaviour {
             {
                 if ((this.transform.position - G.pl.transform.position).magnitude < 15)
                 {
-                    G.pl.PlayerHitWithDamage((float)3f);
+                    G.pl.PlayerHitWithDamage(3f);
                 }
             }
         }

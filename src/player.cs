@@ -334,8 +334,7 @@ public class player : MonoBehaviour
                     }
                     if (stonks[i].collider.tag == "Map")
                     {
-                        Vector3 target = transform.position;
-                        Vector3 new_pos = new Vector3((float)target.x, (float)6.5, (float)transform.position.z);
+                        Vector3 new_pos = new Vector3(transform.position.x, 6.5f, transform.position.z);
                         transform.position += (new_pos - transform.position) / 100;
                         success = true;
                         break;

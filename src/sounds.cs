@@ -23,8 +23,6 @@ public class Sounds : MonoBehaviour {
 		source [ns].spatialBlend = 0;
 		source [ns].clip = clips [slot];
 		source[ns].minDistance = 50;
-		// A 2D clip plays the same wherever its source is.
-		transform.position = transform.position;
 		source [ns].volume = 1;
 		source [ns].pitch = 1;
 		source[ns].bypassListenerEffects = true;
