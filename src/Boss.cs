@@ -210,16 +210,16 @@ public class Boss : MonoBehaviour {
 		}
 		// Aims for a point attack_dist from the player, turned attack_ang degrees around them;
 		// attack_dist shrinks towards 25 and the angle drifts randomly.
-		Vector3 dir = G.player.transform.position + 
+		Vector3 target = G.player.transform.position + 
 			(transform.position - 
 			 G.player.transform.position).normalized*attack_dist;
-		float angle = Mathf.Atan2 (dir.z - transform.position.z, dir.x - transform.position.x);
-		dir = G.player.transform.position + new Vector3(Mathf.Cos(angle+attack_ang*Mathf.Deg2Rad)*attack_dist,
+		float angle = Mathf.Atan2 (target.z - transform.position.z, target.x - transform.position.x);
+		target = G.player.transform.position + new Vector3(Mathf.Cos(angle+attack_ang*Mathf.Deg2Rad)*attack_dist,
 		                                                0f,
 		                                                Mathf.Sin(angle+attack_ang*Mathf.Deg2Rad)*attack_dist);
 		// Stops moving within 13 units of that point.
-		if(Mathf.Abs ((transform.position - dir).magnitude) > 13){
-			angle = Mathf.Atan2 (dir.z - transform.position.z, dir.x - transform.position.x);
+		if(Mathf.Abs ((transform.position - target).magnitude) > 13){
+			angle = Mathf.Atan2 (target.z - transform.position.z, target.x - transform.position.x);
 			Movement (angle*Mathf.Rad2Deg, speed);
 		}
 		// Adds 30 to 50 per second, compared with the gun's fire_rate.
@@ -358,15 +358,15 @@ public class Boss : MonoBehaviour {
 			float angleToPlayer = Mathf.Atan2(G.player.transform.position.x - transform.position.x,
 			                                  G.player.transform.position.z - transform.position.z)*
 				Mathf.Rad2Deg;
-			float FireAngle = 0f;
+			float spread = 0f;
 			if (gun != null) {
 				// Adds random spread on frames close to firing.
 				if (fire_counter > gun.fire_rate - 1) {
-					FireAngle = ((Random.value - Random.value) * 35f) - 3.4f;
+					spread = ((Random.value - Random.value) * 35f) - 3.4f;
 				}
 			}
 			// Adds 53 degrees to the angle to the player before turning the chest.
-			float angle = chest.eulerAngles.y + G.AngleBetween(chest.eulerAngles.y, angleToPlayer + 53 + FireAngle);
+			float angle = chest.eulerAngles.y + G.AngleBetween(chest.eulerAngles.y, angleToPlayer + 53 + spread);
 			// Closes the gap by 1/1.3 of the remaining angle each frame, smoothing the chest turn.
 			Firing_Angle += G.AngleBetween (
 				Firing_Angle, angle) / 1.3f;

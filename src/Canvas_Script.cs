@@ -31,9 +31,9 @@ public class Canvas_Script : MonoBehaviour {
 		Vector2 mult = new Vector2(CAN.x/SCRE.x, CAN.y/SCRE.y);
 		// Grows the width by twice the shortfall when the ortho camera's pixel height is under
 		// 450.
-		float scaled_height = 450f - G.ortho_cam.pixelRect.size.y;
+		float height_shortfall = 450f - G.ortho_cam.pixelRect.size.y;
 		rect.sizeDelta = new Vector2(G.ortho_cam.pixelRect.size.x * mult.x +
-		                             scaled_height * 2f,
+		                             height_shortfall * 2f,
 			                         CAN.y);
 	}
 

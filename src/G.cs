@@ -39,7 +39,7 @@ public class G : MonoBehaviour {
     public PathQueuing pathQue;
     public static PathQueuing pq;
     public string gameId = "YOUR_GAME_ID";
-    public static CurrentSceneState csenestate;
+    public static CurrentSceneState scenestate;
     public static List<int> pickedUp;
     /// <summary>
     /// Runs before Start, so pickedUp exists before any other script's Start can use it.

@@ -494,9 +494,9 @@ public class Room_Pic : MonoBehaviour {
     {
         for (int i = -dw; i < dw + 1; i++)
         {
-            for (int x = -dw; x < dw + 1; x++)
+            for (int j = -dw; j < dw + 1; j++)
             {
-                if (l[xx + i][yy + x] != 2)
+                if (l[xx + i][yy + j] != 2)
                 {
                     return false;
                 }

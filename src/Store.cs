@@ -11,8 +11,8 @@ public class Store : MonoBehaviour
     public GameObject Panel;
     public GameObject slott;
 
-    Vector3 panel;
-    Vector3 gear;
+    Vector3 menu_position;
+    Vector3 gear_position;
     bool open; // this store opened the panel
 
     //for_start_up_only
@@ -22,8 +22,8 @@ public class Store : MonoBehaviour
     {
         // These are the menu and gear positions from before any store move, which RestoreInventory
         // returns to.
-        panel = G.center.MENU.transform.localPosition;
-        gear = G.center.GearParent.transform.localPosition;
+        menu_position = G.center.MENU.transform.localPosition;
+        gear_position = G.center.GearParent.transform.localPosition;
         InitiateValues();
     }
 
@@ -154,8 +154,8 @@ public class Store : MonoBehaviour
     {
         for (int i = 0; i < G.center.storedeactivates.Length; i++)
             G.center.storedeactivates[i].SetActive(true);
-        G.center.MENU.transform.localPosition = panel;
-        G.center.GearParent.transform.localPosition = gear;
+        G.center.MENU.transform.localPosition = menu_position;
+        G.center.GearParent.transform.localPosition = gear_position;
         if (open)
             G.mapscript.gameObject.SetActive(true);
         open = false;

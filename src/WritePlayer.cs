@@ -11,8 +11,8 @@ public class WritePlayer : MonoBehaviour {
     /// </summary>
     public static void Write_Player()
     {
-        FileInfo phh = new FileInfo(Application.persistentDataPath + "/Level_Info/" + G.PlayerFile + "/PlayerValues" + ".txt");
-        StreamWriter streamwriter = phh.CreateText();
+        FileInfo file_info = new FileInfo(Application.persistentDataPath + "/Level_Info/" + G.PlayerFile + "/PlayerValues" + ".txt");
+        StreamWriter streamwriter = file_info.CreateText();
 
 
         Scene scene = SceneManager.GetActiveScene();

@@ -398,12 +398,12 @@ public class bullet : MonoBehaviour {
                 {
                     float bulletangle = Mathf.Atan2(velocity.z, velocity.x) * Mathf.Rad2Deg;
                     Vector3 normalized_direction = (maglock.transform.position - this.transform.position).normalized;
-                    float wallangle = Mathf.Atan2(normalized_direction.z, normalized_direction.x) * Mathf.Rad2Deg;
+                    float targetangle = Mathf.Atan2(normalized_direction.z, normalized_direction.x) * Mathf.Rad2Deg;
                     // The bullet only turns if the target is within 80 degrees of its heading, and
                     // then turns a third of the gap each step.
-                    if (Mathf.Abs(G.AngleBetween(bulletangle, wallangle)) < 80)
+                    if (Mathf.Abs(G.AngleBetween(bulletangle, targetangle)) < 80)
                     {
-                        velocity = Quaternion.AngleAxis(G.AngleBetween(wallangle, bulletangle) / 3, Vector3.up) * velocity;
+                        velocity = Quaternion.AngleAxis(G.AngleBetween(targetangle, bulletangle) / 3, Vector3.up) * velocity;
                     }
                 }
 
@@ -413,10 +413,10 @@ public class bullet : MonoBehaviour {
             {
                 float bulletangle = Mathf.Atan2(velocity.z, velocity.x) * Mathf.Rad2Deg;
                 Vector3 normalized_direction = (G.pl.transform.position - this.transform.position).normalized;
-                float wallangle = Mathf.Atan2(normalized_direction.z, normalized_direction.x) * Mathf.Rad2Deg;
+                float targetangle = Mathf.Atan2(normalized_direction.z, normalized_direction.x) * Mathf.Rad2Deg;
                 // Enemy magnet bullets turn half the gap each step with no angle limit, so they
                 // track the player more tightly.
-                velocity = Quaternion.AngleAxis(G.AngleBetween(wallangle, bulletangle) / 2, Vector3.up) * velocity;
+                velocity = Quaternion.AngleAxis(G.AngleBetween(targetangle, bulletangle) / 2, Vector3.up) * velocity;
             }
         }
     }
@@ -435,9 +435,9 @@ public class bullet : MonoBehaviour {
                 {
                     if (G.enemies[i] != null)
                     {
-                        Vector3 str = this.transform.position - G.enemies[i].transform.position;
+                        Vector3 distance = this.transform.position - G.enemies[i].transform.position;
 
-                        if (str.magnitude < 15)
+                        if (distance.magnitude < 15)
                         {
 
                             Enemy enem = G.enemies[i].GetComponent<Enemy>();
@@ -485,8 +485,8 @@ public class bullet : MonoBehaviour {
                 // -13 is the "none found" return value from GetNearbyEnemy.
                 if (closest != -13 && G.enemies[closest] != null)
                 {
-                Vector3 str = G.enemies[closest].transform.position - this.transform.position;
-                if (str.magnitude < 100f)
+                Vector3 distance = G.enemies[closest].transform.position - this.transform.position;
+                if (distance.magnitude < 100f)
                 {
                     RaycastHit hit;
                     hit = new RaycastHit();
@@ -563,8 +563,8 @@ public class bullet : MonoBehaviour {
                         // This angle is negated and taken from the enemy toward the bullet, so the
                         // 40-degree test compares mirrored frames.
                         float bulletangle = -Mathf.Atan2(velocity.z, velocity.x) * Mathf.Rad2Deg;
-                        float wallangle = Mathf.Atan2(this.transform.position.z - G.enemies[closest].transform.position.z, this.transform.position.x - G.enemies[closest].transform.position.x) * Mathf.Rad2Deg;
-                        if (Mathf.Abs(G.AngleBetween(bulletangle, wallangle)) < 40)
+                        float enemyangle = Mathf.Atan2(this.transform.position.z - G.enemies[closest].transform.position.z, this.transform.position.x - G.enemies[closest].transform.position.x) * Mathf.Rad2Deg;
+                        if (Mathf.Abs(G.AngleBetween(bulletangle, enemyangle)) < 40)
                         {
                             velocity = (this.transform.position - G.enemies[closest].transform.position).normalized * -300f;
                         }

@@ -28,10 +28,10 @@ public class button_slot : MonoBehaviour {
 			cur_item = item_obj.GetComponent<ITEM> (); 
 		}
 		// Child 2 must exist; a slot with fewer children throws here before the empty check runs.
-		ITEM mod = transform.GetChild (2).GetComponent<ITEM> (); 
+		ITEM child_item = transform.GetChild (2).GetComponent<ITEM> (); 
 		// The slot counts as filled only when item_obj is set and child 2 carries an ITEM, so a
 		// stale item_obj with no item under the slot falls through to the empty branch.
-		if (children>1 && cur_item!=null && mod  != null){
+		if (children>1 && cur_item!=null && child_item  != null){
 			if (store_cost != null) {
 				if (cur_item.storecost != 0) {
 					store_cost.text = "ŝ" + cur_item.storecost; 

@@ -14,7 +14,7 @@ public class locked_door : MonoBehaviour {
 	private bool up_d;
 	private Renderer ren;
 	public  int untouch;
-	private int yyy;
+	private int start_y;
 	public  bool min_max;
 
 
@@ -35,7 +35,7 @@ public class locked_door : MonoBehaviour {
 		}
 
 		ren = transform.GetChild(0).gameObject.GetComponent<Renderer>();
-		yyy = (int)transform.eulerAngles.y;
+		start_y = (int)transform.eulerAngles.y;
 	}
 	
 	// Update is called once per frame
@@ -63,7 +63,7 @@ public class locked_door : MonoBehaviour {
 		if(locked) {
 			// After more than 10 frames, and when the door is within 3 degrees of its start angle,
 			// it is limited to a 90 degree swing to one side set by min_max.
-			if(untouch > 10 && Mathf.Abs(G.AngleBetween(transform.eulerAngles.y, yyy)) < 3f) {
+			if(untouch > 10 && Mathf.Abs(G.AngleBetween(transform.eulerAngles.y, start_y)) < 3f) {
 				hj.useLimits = true;
 				JointSpring temp = hj.spring;
 				temp.spring      = 10000f;

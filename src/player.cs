@@ -315,24 +315,24 @@ public class player : MonoBehaviour
                 // Casts down from 5 above the player. The nearest recognised hit decides the height:
                 // the start stairs pull y toward -5, the end stairs snap to the surface +6.6, and
                 // "Map" eases toward 6.5. Hits from RaycastAll are sorted nearest first.
-                RaycastHit[] stonks = Physics.RaycastAll(new Ray(transform.position + Vector3.up * 5, Vector3.down));
-                System.Array.Sort(stonks, (a, b) => a.distance.CompareTo(b.distance));
-                for (int i = 0; i < stonks.Length; i++)
+                RaycastHit[] hits = Physics.RaycastAll(new Ray(transform.position + Vector3.up * 5, Vector3.down));
+                System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
+                for (int i = 0; i < hits.Length; i++)
                 {
-                    if (stonks[i].collider.name == "Start_Stairs")
+                    if (hits[i].collider.name == "Start_Stairs")
                     {
                         transform.position += new Vector3(0, (((-5) - transform.position.y) / 8), 0);
                         success = true;
                         break;
 
                     }
-                    if (stonks[i].collider.name == "End_Stairs")
+                    if (hits[i].collider.name == "End_Stairs")
                     {
-                        transform.position = new Vector3(transform.position.x, stonks[i].point.y + 6.6f, transform.position.z);
+                        transform.position = new Vector3(transform.position.x, hits[i].point.y + 6.6f, transform.position.z);
                         success = true;
                         break;
                     }
-                    if (stonks[i].collider.tag == "Map")
+                    if (hits[i].collider.tag == "Map")
                     {
                         Vector3 new_pos = new Vector3(transform.position.x, 6.5f, transform.position.z);
                         transform.position += (new_pos - transform.position) / 100;

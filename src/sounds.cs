@@ -70,21 +70,21 @@ public class Sounds : MonoBehaviour {
 	/// longest, which cuts off the oldest sound.
 	/// </summary>
 	private int not_playing(){
-		int lowt = -1;
-		float indext = 0;
+		int oldest = -1;
+		float oldestTime = 0;
 		for (int i = 0; i < 5; i++) {
 			if (!source [i].isPlaying) {
 				return i;
 				}
 			else{
-				if(source[i].time > indext){
-					lowt = i;
-					indext = source [i].time;
+				if(source[i].time > oldestTime){
+					oldest = i;
+					oldestTime = source [i].time;
 				}
 					}
 				}
-		if (lowt != -1) {
-					return lowt;
+		if (oldest != -1) {
+					return oldest;
 				}
 		return 0;
 		}

@@ -18,8 +18,8 @@ public class spawner : MonoBehaviour {
 
 			if (!visable && G.enemies.Count < 10) {
 
-				int _o = Mathf.Min((int)(Random.value * mo.Length), mo.Length - 1);
-				GameObject c = Instantiate(mo[_o]);
+				int index = Mathf.Min((int)(Random.value * mo.Length), mo.Length - 1);
+				GameObject c = Instantiate(mo[index]);
 				c.transform.position = transform.position;
 				c.GetComponent<Monster>().seen = true;
 
