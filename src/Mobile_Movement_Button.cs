@@ -38,7 +38,7 @@ public class Mobile_Movement_Button : MonoBehaviour {
 			if(index != -1) {
 				Vector3 position;
 				Vector2 touchPosition = Input.GetTouch(index).position;
-				position = new Vector3(touchPosition.x, Input.GetTouch(index).position.y, -65f);
+				position = new Vector3(touchPosition.x, touchPosition.y, -65f);
 				position = position - new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 				if((position - transform.localPosition).magnitude < 80) {
 					transform.localPosition += (position - transform.localPosition) / 20f;

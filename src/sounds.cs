@@ -71,15 +71,15 @@ public class Sounds : MonoBehaviour {
 	/// </summary>
 	private int not_playing(){
 		int oldest = -1;
-		float oldestTime = 0;
+		float oldest_time = 0;
 		for (int i = 0; i < 5; i++) {
 			if (!source [i].isPlaying) {
 				return i;
 				}
 			else{
-				if(source[i].time > oldestTime){
+				if(source[i].time > oldest_time){
 					oldest = i;
-					oldestTime = source [i].time;
+					oldest_time = source [i].time;
 				}
 					}
 				}
